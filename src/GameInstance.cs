@@ -6,7 +6,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Threading;
-using OpenGLHelper;
+using static Arkanoid.OpenGLHelper;
 
 
 namespace Arkanoid

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using OpenGLHelper;
+using static Arkanoid.OpenGLHelper;
 using Tao.Platform.Windows;
 using Tao.OpenGl;
 

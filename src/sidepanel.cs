@@ -1,6 +1,6 @@
 namespace Arkanoid
 {
-    using OpenGLHelper;
+    using static Arkanoid.OpenGLHelper;
     using System;
     using System.Drawing;
     using Tao.OpenGl;

@@ -1,0 +1,23 @@
+/* Stand-in for the Kernel32 entry points that the game imports (HiPerfTimer, WindowCreator),
+   for hosts without Windows. Mapped by a dllmap in src/app.config. */
+#include <stdint.h>
+#include <time.h>
+
+int QueryPerformanceCounter(int64_t *count)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    *count = (int64_t)ts.tv_sec * 1000000000LL + ts.tv_nsec;
+    return 1;
+}
+
+int QueryPerformanceFrequency(int64_t *frequency)
+{
+    *frequency = 1000000000LL;
+    return 1;
+}
+
+uint32_t GetLastError(void)
+{
+    return 0;
+}
