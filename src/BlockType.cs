@@ -72,23 +72,23 @@ namespace Arkanoid
         {
             sidesTexIDs = new int[6];
 
-            sidesTexIDs[(int)SkinSide.GameFieldBottom] = OpenGLHelper.Textures.LoadTexture(basepath + "\\GameFieldBottom.jpg", OpenGLHelper.Textures.TextureType.Sky);
-            sidesTexIDs[(int)SkinSide.GameFieldTop] = OpenGLHelper.Textures.LoadTexture(basepath + "\\GameFieldTop.jpg", OpenGLHelper.Textures.TextureType.Sky);
+            sidesTexIDs[(int)SkinSide.GameFieldBottom] = OpenGLHelper.Textures.LoadTexture(basepath + "/GameFieldBottom.jpg", OpenGLHelper.Textures.TextureType.Sky);
+            sidesTexIDs[(int)SkinSide.GameFieldTop] = OpenGLHelper.Textures.LoadTexture(basepath + "/GameFieldTop.jpg", OpenGLHelper.Textures.TextureType.Sky);
             // LoadTexture gives -1 when the picture can't be loaded; the top face then reuses the
             // bottom texture.
             if (sidesTexIDs[(int)SkinSide.GameFieldTop] == -1)
             {
                 sidesTexIDs[(int)SkinSide.GameFieldTop] = sidesTexIDs[(int)SkinSide.GameFieldBottom];
             }
-            sidesTexIDs[(int)SkinSide.GameFieldLeft] = OpenGLHelper.Textures.LoadTexture(basepath + "\\GameFieldLeft.jpg", OpenGLHelper.Textures.TextureType.Sky);
-            sidesTexIDs[(int)SkinSide.GameFieldRight] = OpenGLHelper.Textures.LoadTexture(basepath + "\\GameFieldRight.jpg", OpenGLHelper.Textures.TextureType.Sky);
+            sidesTexIDs[(int)SkinSide.GameFieldLeft] = OpenGLHelper.Textures.LoadTexture(basepath + "/GameFieldLeft.jpg", OpenGLHelper.Textures.TextureType.Sky);
+            sidesTexIDs[(int)SkinSide.GameFieldRight] = OpenGLHelper.Textures.LoadTexture(basepath + "/GameFieldRight.jpg", OpenGLHelper.Textures.TextureType.Sky);
             // A missing right face likewise shares the left texture; the other faces keep -1.
             if (sidesTexIDs[(int)SkinSide.GameFieldRight] == -1)
             {
                 sidesTexIDs[(int)SkinSide.GameFieldRight] = sidesTexIDs[(int)SkinSide.GameFieldLeft];
             }
-            sidesTexIDs[(int)SkinSide.GameFieldBack] = OpenGLHelper.Textures.LoadTexture(basepath + "\\GameFieldBack.jpg", OpenGLHelper.Textures.TextureType.Sky);
-            sidesTexIDs[(int)SkinSide.SidePanel] = OpenGLHelper.Textures.LoadTexture(basepath + "\\SidePanel.jpg", OpenGLHelper.Textures.TextureType.Sky);
+            sidesTexIDs[(int)SkinSide.GameFieldBack] = OpenGLHelper.Textures.LoadTexture(basepath + "/GameFieldBack.jpg", OpenGLHelper.Textures.TextureType.Sky);
+            sidesTexIDs[(int)SkinSide.SidePanel] = OpenGLHelper.Textures.LoadTexture(basepath + "/SidePanel.jpg", OpenGLHelper.Textures.TextureType.Sky);
         }
 
         public int this[SkinSide side]

@@ -713,7 +713,7 @@ namespace Arkanoid
 
         private void menuItemHelpHelp_Click(object sender, System.EventArgs e)
         {
-			Help helpDialog = new Help(Application.StartupPath + @"\" + Help.helpFilename);
+			Help helpDialog = new Help(Path.Combine(Application.StartupPath, Help.helpFilename));
 			helpDialog.ShowDialog();
         }
 
@@ -914,7 +914,6 @@ namespace Arkanoid
 
 			// "Random" is always index 0 and stands for an empty Musicname.
 			comboBoxMusic.Items.Add("Random");
-			comboBoxMusic.SelectedIndex = 0;
 
 			foreach (string music in Globals.Music.musicnames )
 			{
@@ -923,11 +922,14 @@ namespace Arkanoid
 				comboBoxMusic.Items.Add( Path.GetFileNameWithoutExtension(music) );
 			}
 
-			// An empty Musicname leaves "Random" selected.
+			// An empty Musicname selects "Random". Selecting writes into level.Musicname, so
+			// "Random" is selected only then.
 			if ( ! level.Musicname.Equals("") )
 			{
 				comboBoxMusic.SelectedItem = level.Musicname;
 			}
+			else
+				comboBoxMusic.SelectedIndex = 0;
 
 
 			comboBoxTexture.Items.Add("None");
@@ -953,7 +955,8 @@ namespace Arkanoid
 			}
 
 			comboBoxPowerUp.Items.AddRange(Powerups.PowerupNames);
-			comboBoxPowerUp.SelectedIndex = 0;
+			// Selecting writes into the current block type, so it shows that type's power-up.
+			comboBoxPowerUp.SelectedIndex = Globals.BlockTypes[currentBlockType].PowerUp;
 
 
 			// Points 0 to 10 start at 0, so SelectedIndex equals the value, which
@@ -968,7 +971,8 @@ namespace Arkanoid
 			tbxLevelFinishPoints.DataBindings.Add("Text", level, "LevelFinishBonusPoints");
 
 			comboBoxBlockPowerup.Items.AddRange(Powerups.PowerupNames);
-			comboBoxBlockPowerup.SelectedIndex = 0;
+			// Selecting writes the index into the selected cell, so it shows that cell's power-up.
+			comboBoxBlockPowerup.SelectedIndex = level[selectedBlock_X, selectedBlock_Y].SpecialPowerUp;
 		}
 
 		private void ChangeCurrentBlockType(int newCurrentBlockType)

@@ -245,10 +245,10 @@ namespace Arkanoid
                 Gl.glTexParameterf(Gl.GL_TEXTURE_2D, Gl.GL_TEXTURE_MIN_FILTER, Gl.GL_LINEAR_MIPMAP_LINEAR);
 
                 System.Drawing.Imaging.BitmapData bmpData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height),
-                             ImageLockMode.ReadOnly, bitmap.PixelFormat);
+                             ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
-                // Pixels are read as four bytes each in BGRA order, so the bitmap should be 32
-                // bits per pixel. The GL_RGB internal format drops alpha, so the shader sees texel
+                // Locked as 32 bpp ARGB whatever the bitmap's format: four bytes a pixel in BGRA
+                // order. The GL_RGB internal format drops alpha, so the shader sees texel
                 // alpha 1. gluBuild2DMipmaps also rescales sides that are not powers of two.
                 Glu.gluBuild2DMipmaps(Gl.GL_TEXTURE_2D, Gl.GL_RGB, bmpData.Width, bmpData.Height,
                                         Gl.GL_BGRA, Gl.GL_UNSIGNED_BYTE, bmpData.Scan0);
