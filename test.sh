@@ -3,7 +3,7 @@
 # the tests under Xvfb.
 set -e
 cd "$(dirname "$0")"
-need="mono-complete libtaoframework-opengl3.0-cil libtaoframework-openal1.1-cil libopenal1 xvfb xauth libgl1-mesa-dri gcc"
+need="mono-complete libtaoframework-opengl3.0-cil libtaoframework-openal1.1-cil libopenal1 libalut0 xvfb xauth libgl1-mesa-dri gcc"
 missing=$(for p in $need; do dpkg -s $p >/dev/null 2>&1 || echo $p; done)
 if [ -n "$missing" ]; then
 	apt-get update

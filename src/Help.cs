@@ -34,29 +34,30 @@ namespace Arkanoid
 			// 
 			// tbxHelp
 			// 
+			this.tbxHelp.Font = new System.Drawing.Font("Courier New", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.tbxHelp.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			this.tbxHelp.Location = new System.Drawing.Point(8, 8);
 			this.tbxHelp.Multiline = true;
 			this.tbxHelp.Name = "tbxHelp";
 			this.tbxHelp.ReadOnly = true;
 			this.tbxHelp.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-			this.tbxHelp.Size = new System.Drawing.Size(476, 380);
-			this.tbxHelp.TabIndex = 0;
+			this.tbxHelp.Size = new System.Drawing.Size(604, 380);
+			this.tbxHelp.TabIndex = 1;
 			// 
 			// btnClose
 			// 
 			this.btnClose.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
 			this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			this.btnClose.Location = new System.Drawing.Point(404, 396);
+			this.btnClose.Location = new System.Drawing.Point(532, 396);
 			this.btnClose.Name = "btnClose";
 			this.btnClose.Size = new System.Drawing.Size(80, 28);
-			this.btnClose.TabIndex = 1;
+			this.btnClose.TabIndex = 0;
 			this.btnClose.Text = "Close";
 			// 
 			// Help
 			// 
 			this.CancelButton = this.btnClose;
-			this.ClientSize = new System.Drawing.Size(492, 432);
+			this.ClientSize = new System.Drawing.Size(620, 432);
 			this.Controls.Add(this.tbxHelp);
 			this.Controls.Add(this.btnClose);
 			this.Name = "Help";

@@ -680,6 +680,8 @@ namespace Arkanoid
 				level = Level.LoadFromFile(openLevelDialog.FileName);
 
 				GenerateComboboxItemLists();
+				// As in New: the rebuilt lists are refilled for the type still current.
+				ChangeCurrentBlockType(currentBlockType);
 
 				panelLevel.Invalidate();
 				MessageBox.Show("Level " + level.filename + " loaded", "Arkanoid LevelEditor");

@@ -21,6 +21,9 @@ namespace Arkanoid
 
 		public MainWindow()
 		{
+			// Under Mono the form's window must exist before the panel makes its own, or the
+			// panel's endless repaint keeps the menu from ever being painted.
+			CreateHandle();
 			InitializeComponent();
 		}
 

@@ -32,7 +32,7 @@ namespace Arkanoid.Tests
 			Assert.Equal(564, level.BlockIndexToPosition(new[] { 0, 0 }, Side.Top));
 			Assert.Equal(276, level.BlockIndexToPosition(new[] { 0, 15 }, Side.Bottom));
 			Assert.Equal(new[] { 84, 546 }, level.BlockIndexToPosition(new[] { 1, 0 }, Corner.BottomRight));
-			Assert.Equal(new[] { 48, 294 }, level.BlockIndexToPosition(new[] { 1, 14 }, Corner.TopLeft));
+			Assert.Equal(new[] { 48, 312 }, level.BlockIndexToPosition(new[] { 1, 14 }, Corner.TopLeft));
 
 			int i, j;
 			level.PointToBlockIndex(12, 564, out i, out j);

@@ -1,4 +1,4 @@
-using System.Diagnostics;
+using System.Threading;
 using System.Windows.Forms;
 using Tao.OpenGl;
 using Xunit;
@@ -7,28 +7,39 @@ namespace Arkanoid.Tests
 {
 	public class StartTests
 	{
-		static void Pump(double seconds)
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while (watch.Elapsed.TotalSeconds < seconds)
-				Application.DoEvents();
-		}
-
 		[Fact]
 		public void MainWindowOpensWithAContextAndTheDemoRuns()
 		{
 			MainWindow window = Globals.MainWindowInstance = new MainWindow();
-			window.Show();
-			Pump(0.5);
-			Assert.True(window.OGLPanel.OpenGLEnabled);
-			Assert.NotNull(Gl.glGetString(Gl.GL_VERSION));
-			Assert.Equal(GameInstance.GameState.Demo, Globals.GameInstance.Gamestate);
+			bool enabled = false, moved = false;
+			string version = null;
+			float x = 0, y = 0;
+			// The panel repaints without end, which keeps timers from firing, so a thread looks
+			// at the window twice, a second apart; the camera follows the demo ball only while
+			// frames are drawn.
+			new Thread(delegate()
+			{
+				Thread.Sleep(1000);
+				window.Invoke(new MethodInvoker(delegate
+				{
+					enabled = window.OGLPanel.OpenGLEnabled;
+					version = Gl.glGetString(Gl.GL_VERSION);
+					x = Globals.GameInstance.mXpos;
+					y = Globals.GameInstance.mYpos;
+				}));
+				Thread.Sleep(1000);
+				window.Invoke(new MethodInvoker(delegate
+				{
+					moved = x != Globals.GameInstance.mXpos || y != Globals.GameInstance.mYpos;
+					window.Close();
+				}));
+			}).Start();
+			Application.Run(window);
 
-			// The camera follows the demo ball, so it moves only while frames are drawn.
-			float x = Globals.GameInstance.mXpos, y = Globals.GameInstance.mYpos;
-			Pump(1);
-			Assert.True(x != Globals.GameInstance.mXpos || y != Globals.GameInstance.mYpos);
-			window.Close();
+			Assert.True(enabled);
+			Assert.NotNull(version);
+			Assert.Equal(GameInstance.GameState.Demo, Globals.GameInstance.Gamestate);
+			Assert.True(moved);
 		}
 	}
 }
