@@ -72,6 +72,8 @@ namespace Arkanoid
 																						 this.menuItem4,
 																						 this.menuItemGameExit});
 			this.menuItemGame.Text = "Game";
+			this.menuItemGame.Popup += new System.EventHandler(this.PauseRepaint);
+			this.mainMenu1.Collapse += new System.EventHandler(this.ResumeRepaint);
 			// 
 			// menuItemGamePlay
 			// 
@@ -134,12 +136,35 @@ namespace Arkanoid
 			OGLPanel.enableOpenGLDemo(FirstCampaign());
 		}
 
+		/// <summary>
+		/// Under Mono the panel's endless repaint leaves no turn to paint any other window, so the
+		/// demo stands still while a menu, a dialog or the editor is open.
+		/// </summary>
+		private void PauseRepaint(object sender, System.EventArgs e)
+		{
+			Globals.GameInstance.Pause = true;
+		}
+
+		private void ResumeRepaint(object sender, System.EventArgs e)
+		{
+			if (Globals.GameInstance.DemoMode && !editorOpen)
+			{
+				Globals.GameInstance.Pause = false;
+				OGLPanel.Invalidate();
+			}
+		}
+
+		private bool editorOpen;
+
 		private void menuItemGamePlay_Click(object sender, System.EventArgs e)
 		{
+			PauseRepaint(sender, e);
 			Highscores highscores = new Highscores();
 			// "Play Now!" closes the dialog with OK; campaign files are named after the campaign.
 			if (highscores.ShowDialog(this) == DialogResult.OK)
 				OGLPanel.enableOpenGL(Globals.CampaignsBasePath + highscores.cbCampaigns.SelectedItem + ".xml");
+			else
+				ResumeRepaint(sender, e);
 		}
 
 		private void menuItemGameDemo_Click(object sender, System.EventArgs e)
@@ -150,7 +175,11 @@ namespace Arkanoid
 
 		private void menuItemGameLevelEditor_Click(object sender, System.EventArgs e)
 		{
-			new LevelEditor().Show();
+			LevelEditor editor = new LevelEditor();
+			editorOpen = true;
+			PauseRepaint(sender, e);
+			editor.FormClosed += delegate { editorOpen = false; ResumeRepaint(sender, e); };
+			editor.Show();
 		}
 
 		private void menuItemGameExit_Click(object sender, System.EventArgs e)
