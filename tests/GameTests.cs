@@ -5,6 +5,10 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+// The game keeps its state process-wide (Globals, GameInstance.autoEvent, the GL context of the
+// thread), so test classes that run it must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Arkanoid.Tests
 {
 	public class GameTests
