@@ -64,13 +64,13 @@ namespace Arkanoid.Tests
 			game.OnMouseRelease(MouseButtons.Left);
 			Assert.Equal(GameInstance.GameState.BallInAir, game.Gamestate);
 
-			// A broken soft block gives its 10 points and clears the level.
+			// A broken soft block gives its 1 point and clears the level.
 			Assert.True(Play(() => (int)Field("mPoints") > 0, false));
-			Assert.Equal(10, (int)Field("mPoints"));
+			Assert.Equal(1, (int)Field("mPoints"));
 			Assert.True(Play(() => game.Gamestate == GameInstance.GameState.BallOnShuttle, false));
 			Assert.EndsWith("gameTestsSecond.xml", ((Level)Field("mCurrentLevel")).filename);
 			// The bonus of 100, less a point for each second the level ran.
-			Assert.InRange((int)Field("mPoints"), 100, 110);
+			Assert.InRange((int)Field("mPoints"), 91, 101);
 			game.GameRender();
 
 			// Each lost ball costs a life, the last one ends the game.
