@@ -206,7 +206,9 @@ namespace Arkanoid
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Highscores";
-			this.Load += new System.EventHandler(this.Highscores_Load);
+			// Shown, not Load: under Mono the form's handle is still being made during Load, so the
+			// worker's Invoke would run on the worker thread.
+			this.Shown += new System.EventHandler(this.Highscores_Load);
 			this.panelCampaign.ResumeLayout(false);
 			this.panelHighscores.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.dgHighscores)).EndInit();
