@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Tao.OpenGl;
@@ -11,7 +12,7 @@ namespace Arkanoid.Tests
 		public void MainWindowOpensWithAContextAndTheDemoRuns()
 		{
 			MainWindow window = Globals.MainWindowInstance = new MainWindow();
-			bool enabled = false, moved = false;
+			bool enabled = false, moved = false, played = false, backToDemo = false;
 			string version = null;
 			float x = 0, y = 0;
 			// The panel repaints without end, which keeps timers from firing, so a thread looks
@@ -31,6 +32,13 @@ namespace Arkanoid.Tests
 				window.Invoke(new MethodInvoker(delegate
 				{
 					moved = x != Globals.GameInstance.mXpos || y != Globals.GameInstance.mYpos;
+					// A game, then back to the demo through the Game menu, with the menu music.
+					window.OGLPanel.enableOpenGL(Globals.CampaignsBasePath + "Arcade.xml");
+					played = Globals.GameInstance.Gamestate == GameInstance.GameState.BallOnShuttle;
+					FieldInfo music = typeof(Music).GetField("PlayThread", BindingFlags.NonPublic | BindingFlags.Instance);
+					object stopped = music.GetValue(Globals.Music);
+					typeof(MainWindow).GetMethod("menuItemGameDemo_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
+					backToDemo = Globals.GameInstance.DemoMode && music.GetValue(Globals.Music) != stopped && ((Thread)music.GetValue(Globals.Music)).IsAlive;
 					window.Close();
 				}));
 			}).Start();
@@ -40,6 +48,8 @@ namespace Arkanoid.Tests
 			Assert.NotNull(version);
 			Assert.Equal(GameInstance.GameState.Demo, Globals.GameInstance.Gamestate);
 			Assert.True(moved);
+			Assert.True(played);
+			Assert.True(backToDemo);
 		}
 	}
 }

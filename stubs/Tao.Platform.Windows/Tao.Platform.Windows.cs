@@ -67,7 +67,7 @@ namespace Tao.Platform.Windows
 		[DllImport("libGL.so.1")] static extern bool glXMakeCurrent(IntPtr display, IntPtr drawable, IntPtr context);
 		[DllImport("libGL.so.1")] static extern void glXDestroyContext(IntPtr display, IntPtr context);
 		[DllImport("libGL.so.1")] static extern void glXSwapBuffers(IntPtr display, IntPtr drawable);
-		[DllImport("libGL.so.1")] static extern IntPtr glXGetCurrentContext();
+		[DllImport("libGL.so.1")] static extern IntPtr glXGetCurrentDrawable();
 
 		static IntPtr display;
 		static IntPtr Display
@@ -102,7 +102,7 @@ namespace Tao.Platform.Windows
 
 		public static bool wglSwapLayerBuffers(IntPtr dc, int planes)
 		{
-			if (glXGetCurrentContext() != IntPtr.Zero)
+			if (glXGetCurrentDrawable() == dc)
 				glXSwapBuffers(Display, dc);
 			return true;
 		}
