@@ -17,7 +17,7 @@ namespace Arkanoid
 		public About()
 		{
 			InitializeComponent();
-			lblVersion.Text = "Arkanoid LevelEditor\n\nVersion " + Globals.GameVersion;
+			lblVersion.Text = "LevelEditor\n\nVersion " + Globals.GameVersion;
 		}
 
 		private void InitializeComponent()

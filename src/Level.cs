@@ -26,7 +26,12 @@ namespace Arkanoid
 		public string filename = defaultfilename;
 		public string Skinname = "default";
 		public string Musicname = "";
-		public int LevelFinishBonusPoints { get; set; } = 100;
+		private int mLevelFinishBonusPoints = 100;
+		public int LevelFinishBonusPoints
+		{
+			get { return mLevelFinishBonusPoints; }
+			set { mLevelFinishBonusPoints = value; }
+		}
 		[XmlIgnore]
 		public float RunningTime;
 

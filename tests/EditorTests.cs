@@ -10,7 +10,7 @@ namespace Arkanoid.Tests
 {
 	public class EditorTests
 	{
-		static object Get(Control c, string field)
+		internal static object Get(Control c, string field)
 		{
 			return c.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
 		}
@@ -20,7 +20,7 @@ namespace Arkanoid.Tests
 			c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, args);
 		}
 
-		static IEnumerable<Control> All(Control c)
+		internal static IEnumerable<Control> All(Control c)
 		{
 			foreach (Control child in c.Controls)
 				foreach (Control x in All(child).Concat(new[] { child }))

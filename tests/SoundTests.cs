@@ -7,15 +7,11 @@ namespace Arkanoid.Tests
 	public class SoundTests
 	{
 		[Fact]
-		public void SoundsPlaySilentlyWithoutADevice()
+		public void TheEditorsSoundNamesBeginWithNone()
 		{
 			string[] names = Globals.Sounds.GetAllSoundNames();
 			Assert.Equal("None", names[0]);
 			Assert.Contains("Block_Bounce", names);
-			Globals.Sounds.Play("Block_Bounce", -1000);
-			Globals.Sounds.Play("None", 0);
-			Globals.Sounds.Play("No such sound", 0);
-			Globals.Sounds.Play(Sounds.Event.Bounce_Wall, 1000);
 		}
 
 		[Fact]

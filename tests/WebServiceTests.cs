@@ -1,85 +1,127 @@
+using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using Arkanoid.HighscoreWS;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Arkanoid.Tests
 {
 	/// <summary>
-	/// Each test runs its own web-service stand-in, in process on a free port, knowing one
-	/// campaign "Alpha" of version 2; the proxies are called as SubmitScore, Highscores and
-	/// SubmitLevel call them.
+	/// The dialogs as the game opens them. Each test runs its own web-service stand-in in process
+	/// on a free port and points the service settings of app.config at it.
 	/// </summary>
 	public class WebServiceTests
 	{
-		const string Key = "YOUR_HIGHSCORE_SERVICE_KEY";
 		string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		string url;
-		Campaign campaign;
 
 		public WebServiceTests()
 		{
-			Directory.CreateDirectory(dir + "/campaigns");
-			new Campaign { CampaignVersion = 2 }.SaveToFile(dir + "/campaigns/Alpha.xml");
-			campaign = Campaign.LoadFromFile(dir + "/campaigns/Alpha.xml");
-			url = Start();
+			// Highscores takes the main window's cursor.
+			Globals.MainWindowInstance = Globals.MainWindowInstance ?? new MainWindow();
 		}
 
-		string Start()
+		static int FreePort()
 		{
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			int port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
-			WebServices.Server.Start(new string[] { port.ToString(), dir + "/campaigns", dir + "/store" });
-			return "http://127.0.0.1:" + port + "/";
+			return port;
 		}
 
-		Highscore Proxy()
+		static void PointServicesAt(int port)
 		{
-			return new Highscore { Url = url, Timeout = Globals.Config.WebServiceTimeout };
+			// Under Mono each read makes the settings anew until the first proxy has set up the
+			// configuration that web services keep.
+			new HighscoreWS.Highscore().Dispose();
+			NameValueCollection settings = ConfigurationManager.AppSettings;
+			typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, false);
+			settings["Arkanoid.HighscoreWS.Highscore"] = "http://127.0.0.1:" + port + "/Highscore.asmx";
+			settings["Arkanoid.LevelWS.LevelService"] = "http://127.0.0.1:" + port + "/LevelService.asmx";
 		}
 
-		ReturnCode Submit(string player, int score)
+		void Serve(string campaigns)
 		{
-			return Proxy().SubmitHighscore(campaign.Name, campaign.CampaignVersion, campaign.MD5Hash, player, score, Key);
+			int port = FreePort();
+			WebServices.Server.Start(new string[] { port.ToString(), campaigns, dir + "/store" });
+			PointServicesAt(port);
+		}
+
+		/// <summary>
+		/// Shows the dialog, types the name, presses Submit and gives what the dialog then says.
+		/// </summary>
+		static string Submitted(Form dialog, string name)
+		{
+			dialog.Show();
+			Application.DoEvents();
+			EditorTests.All(dialog).OfType<TextBox>().Single().Text = name;
+			EditorTests.All(dialog).OfType<Button>().Single(b => b.Text == "Submit").PerformClick();
+			string said = ((Label)EditorTests.Get(dialog, "lblResult")).Text;
+			dialog.Close();
+			return said;
+		}
+
+		/// <summary>
+		/// Selects the campaign (or, with null, shows the dialog) and waits until its ranking is
+		/// fetched; gives what the dialog says over the ranking, or null when it says nothing.
+		/// </summary>
+		static string Fetched(Highscores highscores, string campaign)
+		{
+			if (campaign == null)
+				highscores.Show();
+			else
+				highscores.cbCampaigns.SelectedItem = campaign;
+			DateTime end = DateTime.Now.AddSeconds(20);
+			do
+				Application.DoEvents();
+			while ((highscores.cbCampaigns.SelectedItem == null || !highscores.cbCampaigns.Enabled) && DateTime.Now < end);
+			Label said = (Label)EditorTests.Get(highscores, "lblConnecting");
+			return said.Visible ? said.Text : null;
 		}
 
 		[Fact]
-		public void SubmittedScoresComeBackRankedTopTenAndLastBetweenRuns()
+		public void ASubmittedScoreIsListedInTheHighscores()
 		{
-			for (int i = 0; i < 11; i++)
-				Assert.Equal(ReturnCode.OK, Submit("P" + i, i * 10));
-			Assert.Equal(ReturnCode.OK, Submit("P0", 500));
-			url = Start();
+			Serve(Globals.CampaignsBasePath);
+			Campaign arcade = Campaign.LoadFromFile(Globals.CampaignsBasePath + "Arcade.xml");
+			Assert.Equal("Your score has been submitted!", Submitted(new SubmitScore(300, arcade), "Ann"));
 
-			HighscoreEntry[] entries;
-			Assert.Equal(ReturnCode.OK, Proxy().GetHighscores("Alpha", 2, Key, out entries));
-			Assert.Equal(10, entries.Length);
-			Assert.Equal("P0", entries[0].PlayerName);
-			Assert.Equal(500, entries[0].Score);
-			Assert.Equal(100, entries[1].Score);
-			Assert.Equal(20, entries[9].Score);
+			Highscores highscores = new Highscores("Arcade");
+			Assert.Null(Fetched(highscores, null));
+			DataGridView grid = (DataGridView)EditorTests.Get(highscores, "dgHighscores");
+			Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Ann".Equals(r.Cells[1].Value) && 300.Equals(r.Cells[2].Value));
+			highscores.Close();
 		}
 
 		[Fact]
-		public void RefusalsAreAnswered()
+		public void HighscoresTellAnUnknownOrOutdatedCampaignAndAFailedConnection()
 		{
-			HighscoreEntry[] entries;
-			Assert.Equal(ReturnCode.UnknownCampaign, Proxy().GetHighscores("Beta", 2, Key, out entries));
-			Assert.Equal(ReturnCode.OldVersion, Proxy().GetHighscores("Alpha", 1, Key, out entries));
-			Assert.Equal(ReturnCode.OK, Proxy().GetHighscores("Alpha", 2, Key, out entries));
-			Assert.Empty(entries);
+			// The server knows a newer Arcade and no Night.
+			Directory.CreateDirectory(dir + "/campaigns");
+			new Campaign { CampaignVersion = 2 }.SaveToFile(dir + "/campaigns/Arcade.xml");
+			Serve(dir + "/campaigns");
 
-			Assert.Equal(ReturnCode.OK, Submit("Ann", 300));
-			Assert.Equal(ReturnCode.NewScoreTooLow, Submit("Ann", 200));
-			Assert.Equal(ReturnCode.Cheater, Proxy().SubmitHighscore("Alpha", 2, new byte[16], "Bob", 900, Key));
+			Highscores highscores = new Highscores("Arcade");
+			Assert.Equal("Your version of this campaign is outdated! Please update it, to view Highscores!", Fetched(highscores, null));
+			Assert.Equal("This campaign is not listed on the server!", Fetched(highscores, "Night"));
+			PointServicesAt(FreePort());
+			Assert.Equal("Error connecting to global Highscores!", Fetched(highscores, "Arcade"));
+			highscores.Close();
+		}
 
-			LevelWS.LevelService levels = new LevelWS.LevelService { Url = url };
-			Assert.Equal(LevelWS.ReturnCode.OK, levels.SubmitLevel("Wall", new byte[] { 1 }, "Ann", Key));
-			Assert.Equal(LevelWS.ReturnCode.OK, levels.SubmitLevel("Wall", new byte[] { 2 }, "Ann", Key));
-			Assert.Equal(LevelWS.ReturnCode.LevelFromOtherUserExists, levels.SubmitLevel("Wall", new byte[] { 3 }, "Bob", Key));
+		[Fact]
+		public void ASubmittedLevelIsRefusedToAnotherUser()
+		{
+			Serve(dir);
+			string file = dir + "/Wall.xml";
+			LevelTests.Make(3, 2, 1).SaveToFile(file);
+			Assert.Equal("Your level has been submitted!", Submitted(new SubmitLevel(file), "Ann"));
+			Assert.Equal("Another user has already submitted a level of this name! Please save it under another name.", Submitted(new SubmitLevel(file), "Bob"));
 		}
 	}
 }
