@@ -13,7 +13,8 @@ namespace Arkanoid.Tests
 {
 	/// <summary>
 	/// The dialogs as the game opens them. Each test runs its own web-service stand-in in process
-	/// on a free port and points the service settings of app.config at it.
+	/// on a free port and gives the proxies its address under the setting names of the game's
+	/// app.config, which the tests' own config lacks.
 	/// </summary>
 	public class WebServiceTests
 	{
