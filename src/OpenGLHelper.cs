@@ -70,7 +70,7 @@ namespace Arkanoid
 	    af = gl_FrontMaterial.diffuse.a;
 	    at = texel.a;
     	
-	    gl_FragColor = vec4(ct * color, at * af);	        
+	    gl_FragColor = vec4(ct * color.rgb, at * af);	        
 	}
 ";
 
