@@ -129,9 +129,9 @@ namespace Arkanoid
 		// of the bloody gits who DID enable OpenGL support.
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
-			// Skipping the erase while a context exists keeps Windows from painting over the
+			// Skipping the erase while OpenGL is enabled keeps Windows from painting over the
 			// OpenGL frame.
-			if ( RC == IntPtr.Zero )
+			if ( RC == IntPtr.Zero || !OpenGLEnabled )
                 base.OnPaintBackground(e);
         }
 
@@ -141,7 +141,7 @@ namespace Arkanoid
 		// to flip them out of the way).
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			if (RC != IntPtr.Zero)
+			if (RC != IntPtr.Zero && OpenGLEnabled)
 			{
                 // The elapsed time is read once per frame and drives that frame's update.
                 double frameTime = Globals.Timer.GetElapsedSeconds;

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -12,7 +13,7 @@ namespace Arkanoid.Tests
 		public void MainWindowOpensWithAContextAndTheDemoRuns()
 		{
 			MainWindow window = Globals.MainWindowInstance = new MainWindow();
-			bool enabled = false, moved = false, played = false, backToDemo = false;
+			bool enabled = false, moved = false, played = false, stayed = false, backToDemo = false;
 			string version = null;
 			float x = 0, y = 0;
 			// The panel repaints without end, which keeps timers from firing, so a thread looks
@@ -35,6 +36,14 @@ namespace Arkanoid.Tests
 					// A game, then back to the demo through the Game menu, with the menu music.
 					window.OGLPanel.enableOpenGL(Globals.CampaignsBasePath + "Arcade.xml");
 					played = Globals.GameInstance.Gamestate == GameInstance.GameState.BallOnShuttle;
+					// Once disabled, a paint no longer moves the launched ball.
+					Globals.GameInstance.OnMouseRelease(MouseButtons.Left);
+					window.OGLPanel.disableOpenGL();
+					Ball ball = (Ball)((ArrayList)typeof(GameInstance).GetField("mBalls", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Globals.GameInstance))[0];
+					float ballX = ball.Position.x;
+					Thread.Sleep(50);
+					typeof(OpenGLPanel).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.OGLPanel, new object[] { new PaintEventArgs(window.OGLPanel.CreateGraphics(), window.OGLPanel.ClientRectangle) });
+					stayed = ball.Position.x == ballX;
 					FieldInfo music = typeof(Music).GetField("PlayThread", BindingFlags.NonPublic | BindingFlags.Instance);
 					object stopped = music.GetValue(Globals.Music);
 					typeof(MainWindow).GetMethod("menuItemGameDemo_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, null });
@@ -49,6 +58,7 @@ namespace Arkanoid.Tests
 			Assert.Equal(GameInstance.GameState.Demo, Globals.GameInstance.Gamestate);
 			Assert.True(moved);
 			Assert.True(played);
+			Assert.True(stayed);
 			Assert.True(backToDemo);
 		}
 	}
