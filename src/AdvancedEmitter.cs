@@ -225,13 +225,13 @@ namespace Arkanoid
 
             int particlesToShoot = 0;
             // Time builds up until at least one particle is due. At 30 per second with 0.016 s
-            // frames: 0.48 gives 0, then 0.96 gives 0, then 1.44 gives 1. The leftover then drops
-            // to 0 and the 0.44 is lost.
+            // frames: 0.48 gives 0, then 0.96 gives 0, then 1.44 gives 1. Only the time of the
+            // shots is used up, so the 0.44 carries over to the next frames.
             int newParticles = (int)(mPSInitInfo.shootingFrequency * (deltaTime + TimeLeftOverFromLastFrame));
             TimeLeftOverFromLastFrame += deltaTime;
             if (newParticles > 0)
             {
-                TimeLeftOverFromLastFrame = 0.0;
+                TimeLeftOverFromLastFrame -= (double)newParticles / mPSInitInfo.shootingFrequency;
                 particlesToShoot = newParticles;
             }
 

@@ -40,5 +40,23 @@ namespace Arkanoid.Tests
 			for (int i = 3; i < pixels.Length; i++)
 				Assert.InRange(pixels[i], pixels[i % 3] - 8, pixels[i % 3] + 8);
 		}
+		[Fact]
+		public void AnEmitterShootsAsManyParticlesAsItsFrequencyAsks()
+		{
+			AdvancedEmitter.ParticleSystemInitInfo info = new AdvancedEmitter.ParticleSystemInitInfo();
+			info.numParticles = 100;
+			info.shootingFrequency = 30;
+			info.maxLifeTime = 10;
+			info.emitterDir = new Vector3(0, 1, 0);
+			info.emitterUp = new Vector3(0, 0, 1);
+			info.emitterSide = new Vector3(1, 0, 0);
+			AdvancedEmitter emitter = new AdvancedEmitter(info, new AdvancedEmitter.ParticleSystemProperties(AdvancedEmitter.PSType.PS_T_SMOKE, new int[] { 0 }));
+			emitter.Init();
+			// 62 frames of 0.016 s make 0.992 s: 29 particles at 30 a second.
+			for (int frame = 0; frame < 62; frame++)
+				emitter.Update(0.016);
+			uint rest = (uint)typeof(AdvancedEmitter).GetField("mNumRestInitParticles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(emitter);
+			Assert.Equal(100u - 29u, rest);
+		}
 	}
 }
