@@ -446,7 +446,7 @@ namespace Arkanoid
 
                 Gl.glNormal3f(normal[0], normal[1], normal[2]);
                 Gl.glBegin(Gl.GL_QUADS);
-                double[] step = new double[] { (size[0]) / (subdivisions), (size[1]) / (subdivisions), (size[2]) / (subdivisions) };
+                double[] step = new double[] { (double)(size[0]) / (subdivisions), (double)(size[1]) / (subdivisions), (double)(size[2]) / (subdivisions) };
                 int[] subd = new int[] { (size[0] == 0 ? 1 : subdivisions), (size[1] == 0 ? 1 : subdivisions), (size[2] == 0 ? 1 : subdivisions) };
                 for (int[] i = new int[3] { 0, 0, 0 }; i[0] < subd[0]; i[0]++)
                     for (i[1] = 0; i[1] < subd[1]; i[1]++)

@@ -58,5 +58,20 @@ namespace Arkanoid.Tests
 			uint rest = (uint)typeof(AdvancedEmitter).GetField("mNumRestInitParticles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(emitter);
 			Assert.Equal(100u - 29u, rest);
 		}
+
+		[Fact]
+		public void ASubdividedRectangleCoversItsWholeSize()
+		{
+			Gl.glViewport(0, 0, 100, 100);
+			Gl.glMatrixMode(Gl.GL_PROJECTION);
+			Gl.glLoadIdentity();
+			Gl.glOrtho(0, 100, 0, 100, -1, 1);
+			Gl.glClear(Gl.GL_COLOR_BUFFER_BIT);
+			// 7 units in 4 steps: the last pixel column and row, 6, are drawn too.
+			OpenGLHelper.Geometry.DrawTexturedRectangle(new int[] { 0, 0, 0 }, new int[] { 7, 7, 0 }, new float[] { 0, 0, 1 }, -1, Color.White, 4, false);
+			byte[] pixel = new byte[3];
+			Gl.glReadPixels(6, 6, 1, 1, Gl.GL_RGB, Gl.GL_UNSIGNED_BYTE, pixel);
+			Assert.Equal(new byte[] { 255, 255, 255 }, pixel);
+		}
 	}
 }
