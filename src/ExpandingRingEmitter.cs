@@ -122,7 +122,7 @@ namespace Arkanoid
             int i;
             // One colour is set before the loop, so every particle in this draw shares the same
             // tint.
-            Gl.glColor3b(Color.R, Color.G, Color.B);
+            Gl.glColor3ub(Color.R, Color.G, Color.B);
             for (i = 0; i < mParticleList.Count; i++)
             {
                 mParticleList[i].Render(ParticleSize);
