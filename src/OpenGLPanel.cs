@@ -204,7 +204,7 @@ namespace Arkanoid
 
         public void ClipCursorToPanel()
         {
-            Cursor.Clip = new Rectangle(PointToScreen(Location), Size);
+            Cursor.Clip = new Rectangle(PointToScreen(Point.Empty), Size);
             Cursor.Hide();
             CurserCaptured = true;
             // Unpausing here restarts frame updates. That is why enableOpenGL calls this only
