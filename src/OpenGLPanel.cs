@@ -188,6 +188,7 @@ namespace Arkanoid
 				Globals.OGLPanelHeight = Height;
 				Invalidate(true);
 			}
+			base.OnResize(e);
         }
 
 
