@@ -195,6 +195,8 @@ namespace Arkanoid
                     Bitmap resizedbitmap = new Bitmap(newdx, newdy, bitmap.PixelFormat);
                     Graphics graphics = System.Drawing.Graphics.FromImage(resizedbitmap);
                     graphics.DrawImage(bitmap, 0, 0, newdx, newdy);
+                    graphics.Dispose();
+                    bitmap.Dispose();
                     bitmap = resizedbitmap;
                 }
                 // -------------------------------
@@ -558,7 +560,7 @@ namespace Arkanoid
                                         Gdi.CLIP_DEFAULT_PRECIS, Gdi.ANTIALIASED_QUALITY,
                                         Gdi.DEFAULT_PITCH, familyName);
 
-                Gdi.SelectObject(HDC, font);
+                IntPtr oldFont = Gdi.SelectObject(HDC, font);
                 glyphMetrics = new Gdi.GLYPHMETRICSFLOAT[256];
                 // Lists 1000 + code for codes 0 to 255. solid selects filled polygons (1) or line
                 // outlines (0), chardepth extrudes each glyph along negative z, and deviation is
@@ -568,7 +570,9 @@ namespace Arkanoid
 
 
                 // The display lists already hold the glyph geometry, so the font object is not
-                // needed once they are built.
+                // needed once they are built; it is deselected first, as a selected font can't be
+                // deleted.
+                Gdi.SelectObject(HDC, oldFont);
                 Gdi.DeleteObject(font);
 
 

@@ -28,6 +28,7 @@ namespace Tao.Platform.Windows
 
 		/// <summary>The font selected into the (only) DC; the Wgl font calls read it.</summary>
 		internal static Font Selected;
+		static IntPtr SelectedHandle;
 
 		// The window's visual was fixed when Windows Forms created it; wglCreateContext uses it.
 		public static int ChoosePixelFormat(IntPtr dc, ref PIXELFORMATDESCRIPTOR pfd) { return 1; }
@@ -43,10 +44,13 @@ namespace Tao.Platform.Windows
 			return GCHandle.ToIntPtr(GCHandle.Alloc(new Font(family, height == 0 ? 16 : Math.Abs(height), style, GraphicsUnit.Pixel)));
 		}
 
+		/// <summary>Returns the handle selected before; the DC starts with none (zero).</summary>
 		public static IntPtr SelectObject(IntPtr dc, IntPtr obj)
 		{
-			Selected = (Font)GCHandle.FromIntPtr(obj).Target;
-			return IntPtr.Zero;
+			IntPtr old = SelectedHandle;
+			SelectedHandle = obj;
+			Selected = obj == IntPtr.Zero ? null : (Font)GCHandle.FromIntPtr(obj).Target;
+			return old;
 		}
 
 		public static bool DeleteObject(IntPtr obj)
