@@ -348,7 +348,9 @@ namespace Arkanoid
 
 			// Read here on the UI thread and captured, so the worker never touches the combo box.
 			string currentCampaignName = this.cbCampaigns.SelectedItem.ToString();
-			Thread t = new Thread(new ThreadStart( () => { GetCampaignData(currentCampaignName); } ));
+			// The dialog may be closed before the fetch ends; Invoke then throws, and nothing is
+			// left to show the result.
+			Thread t = new Thread(new ThreadStart( () => { try { GetCampaignData(currentCampaignName); } catch (InvalidOperationException) { } } ));
 			
 			dgHighscores.SuspendLayout();
 			this.RememberedCursor = Globals.MainWindowInstance.Cursor; 

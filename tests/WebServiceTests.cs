@@ -116,6 +116,26 @@ namespace Arkanoid.Tests
 		}
 
 		[Fact]
+		public void HighscoresClosedDuringTheFetchLeaveTheGameRunning()
+		{
+			// A server that takes the request and never answers; the fetch ends at the timeout,
+			// after the dialog is gone.
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			PointServicesAt(((IPEndPoint)silent.LocalEndpoint).Port);
+			int timeout = Globals.Config.WebServiceTimeout;
+			Globals.Config.WebServiceTimeout = 500;
+			Highscores highscores = new Highscores("Arcade");
+			highscores.Show();
+			Application.DoEvents();
+			highscores.Close();
+			System.Threading.Thread.Sleep(2000);
+			Globals.Config.WebServiceTimeout = timeout;
+			silent.Stop();
+			Assert.True(highscores.IsDisposed);
+		}
+
+		[Fact]
 		public void ASubmittedLevelIsRefusedToAnotherUser()
 		{
 			Serve(dir);
