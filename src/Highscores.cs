@@ -320,6 +320,11 @@ namespace Arkanoid
 					case HighscoreWS.ReturnCode.OldVersion:
 						text = "Your version of this campaign is outdated! Please update it, to view Highscores!";
 						break;
+
+					default:
+						// Any other answer, such as NoScoreAvailable, is named to the user.
+						text = "No Highscores to show (" + ret + ")";
+						break;
 				}
 				this.Invoke(updatelblConnecting);
 			}

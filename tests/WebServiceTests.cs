@@ -96,6 +96,8 @@ namespace Arkanoid.Tests
 			Assert.Null(Fetched(highscores, null));
 			DataGridView grid = (DataGridView)EditorTests.Get(highscores, "dgHighscores");
 			Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => "Ann".Equals(r.Cells[1].Value) && 300.Equals(r.Cells[2].Value));
+			// Night has no scores yet, which the server answers with a code of its own.
+			Assert.Equal("No Highscores to show (NoScoreAvailable)", Fetched(highscores, "Night"));
 			highscores.Close();
 		}
 

@@ -94,6 +94,8 @@ namespace WebServices
 
 			if (call.LocalName == "GetHighscores")
 			{
+				if (scores.Length == 0)
+					return "NoScoreAvailable";
 				XmlElement entries = Add(result, "entries", null);
 				foreach (XmlElement e in scores.Take(10))
 				{
