@@ -80,6 +80,9 @@ namespace Arkanoid.Tests
 			types.SelectedIndex = 0;
 			Mouse(ed, MouseButtons.Middle, 3, 2);
 			Assert.Equal(1, (int)Get(ed, "currentBlockType"));
+			// The current block type's power-up is kept through New and Open.
+			int kept = Globals.BlockTypes[1].PowerUp;
+			((ComboBox)Get(ed, "comboBoxPowerUp")).SelectedIndex = 3;
 			powerup.SelectedIndex = 2;
 			skin.SelectedIndex = skin.Items.Count - 1;
 			music.SelectedIndex = 1;
@@ -93,6 +96,9 @@ namespace Arkanoid.Tests
 
 			Level level = (Level)Get(ed, "level");
 			File.Delete(file);
+			int typePowerUp = Globals.BlockTypes[1].PowerUp;
+			Globals.BlockTypes[1].PowerUp = kept;
+			Assert.Equal(3, typePowerUp);
 			Assert.Equal(file, level.filename);
 			Assert.Equal(new[] { 1, 1, 0 }, new[] { level[3, 2].BlockType, level[4, 2].BlockType, level[5, 2].BlockType });
 			Assert.Equal(2, level[3, 2].SpecialPowerUp);
