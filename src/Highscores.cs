@@ -229,9 +229,11 @@ namespace Arkanoid
 			foreach (string name in files)
 			{
 				Campaign c = Campaign.LoadFromFile(name);
+				// A second file with the same campaign name is left out, as the name stands for
+				// one campaign on the server.
+				if (campaignVersions.ContainsKey(c.Name))
+					continue;
 				cbCampaigns.Items.Add(c.Name);
-				// Hashtable.Add throws on a duplicate key, so two files with the same campaign
-				// name stop the load.
 				campaignVersions.Add(c.Name, c.CampaignVersion);
 			}
 			
