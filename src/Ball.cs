@@ -552,10 +552,11 @@ namespace Arkanoid
 			WhereOnMoveVector = double.MaxValue;
 			direction.x = -direction.x;
 			direction.y = -direction.y;
-			// With the direction negated, p and q are the coefficients of t² + p·t + q = 0, where
-			// t is the share of the move.
-			double p = 2 * (direction.x*(point.x - center.x) + direction.y*(point.y - center.y));
-			double q = (point.x - center.x)*(point.x - center.x) + (point.y - center.y)*(point.y - center.y) - radius*radius;
+			// With the direction negated and both divided by its squared length a, p and q are the
+			// coefficients of t² + p·t + q = 0, where t is the share of the move.
+			double a = direction.x*direction.x + direction.y*direction.y;
+			double p = 2 * (direction.x*(point.x - center.x) + direction.y*(point.y - center.y)) / a;
+			double q = ((point.x - center.x)*(point.x - center.x) + (point.y - center.y)*(point.y - center.y) - radius*radius) / a;
 			double helper = p*p-4*q;
 			if(helper >= 0) {
 				double t1 = (-p - Math.Sqrt(helper)) / 2;

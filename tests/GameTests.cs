@@ -46,7 +46,7 @@ namespace Arkanoid.Tests
 			// The ball launched from the shuttle's start place meets this block first; the
 			// second level's block lies off the ball's way.
 			LevelTests.Make(15, 14, 1).SaveToFile(Globals.LevelsBasePath + "gameTestsFirst.xml");
-			LevelTests.Make(0, 15, 3).SaveToFile(Globals.LevelsBasePath + "gameTestsSecond.xml");
+			LevelTests.Make(0, 0, 3).SaveToFile(Globals.LevelsBasePath + "gameTestsSecond.xml");
 			Campaign campaign = new Campaign();
 			campaign.levelNames.Add("gameTestsFirst.xml");
 			campaign.levelNames.Add("gameTestsSecond.xml");
@@ -85,6 +85,16 @@ namespace Arkanoid.Tests
 			game.GameUpdate(0.02);
 			Assert.Equal(GameInstance.GameState.GameOver, game.Gamestate);
 			Assert.False(((Level)Field("mCurrentLevel")).LevelFinished());
+		}
+
+		[Fact]
+		public void ABallMeetsABlockCornerWhenItsEdgeReachesIt()
+		{
+			// A ball of radius 8 moving 10 units straight at a corner 13 units away touches it
+			// halfway.
+			object[] args = { 8f, new Vector2(0, 0), new Vector2(10, 0), new Vector2(13, 0), null };
+			Assert.True((bool)typeof(Ball).GetMethod("MovingCircleHitsPoint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new Ball(), args));
+			Assert.Equal(0.5, (double)args[4], 6);
 		}
 	}
 }
