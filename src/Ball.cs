@@ -313,7 +313,7 @@ namespace Arkanoid
 						mDirection.y = (float)Math.Sin(Math.Abs(Apprallwinkel));
 						mPosition.y = shuttle.mShuttleSize[1] + radius;
 						mPosition.x = xPos;
-						mWayToMove = mDirection * (1-p);
+						mWayToMove = mDirection * (mWayToMove.Length * (1-p));
 						Globals.Sounds.Play(Sounds.Event.Bounce_Shuttle, (int)((mPosition.x *2.0f*SOUND_PAN_STRENGTH/GAME_FIELD_WIDTH)-SOUND_PAN_STRENGTH));
 						return true;
 					}
