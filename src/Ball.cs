@@ -449,7 +449,7 @@ namespace Arkanoid
 							mDirection.x = tmp.x - mDirection.x;
 							mDirection.y = tmp.y - mDirection.y;
 							mDirection = Vector3.Normalize(mDirection);
-							mWayToMove = mDirection*(1 - minWertHauFolgeaufmesuper);
+							mWayToMove = mDirection*mWayToMove.Length;
 							break;
 					}			
 				}
