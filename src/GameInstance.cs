@@ -525,6 +525,8 @@ namespace Arkanoid
 			// Lives go back to the same starting 3 as InitVariables.
 			mBallsTillDeath = 3;
 			mGameState = GameState.BallOnShuttle;
+			// A countdown cut short by the restart must not keep the next level from its bonus.
+			mLevelFinishBonusHasBeenGiven = false;
 			mPowerupManager.StopAll(mBalls);
 
 			mCurrentLevelNumber = 0;
