@@ -21,7 +21,8 @@ namespace Arkanoid
 		private float mSpeed = 500;
 		private float radius = 8;
 		private System.Drawing.Color color = System.Drawing.Color.RoyalBlue;
-		private Tao.OpenGl.Glu.GLUquadric mQuadric = Tao.OpenGl.Glu.gluNewQuadric();
+		// One quadric serves every ball, so none is left behind when a ball is dropped.
+		private static Tao.OpenGl.Glu.GLUquadric mQuadric = Tao.OpenGl.Glu.gluNewQuadric();
 
 		// Some constants
 		private const int BALL_START_X = 100;
