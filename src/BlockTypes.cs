@@ -59,9 +59,8 @@ namespace Arkanoid
                 XmlSerializer xs = new XmlSerializer(typeof(BlockTypes));
                 // The path is always BlockTypesBasePath plus the bare filename, so callers pass a
                 // name and not a full path.
-                TextWriter writer = Crypter.GetEncryptingTextWriter(Globals.BlockTypesBasePath + filename, true);
-                xs.Serialize(writer, this);
-                writer.Close();
+                using (TextWriter writer = Crypter.GetEncryptingTextWriter(Globals.BlockTypesBasePath + filename, true))
+                    xs.Serialize(writer, this);
             }
             catch (System.Exception e)
             {
