@@ -79,9 +79,9 @@ namespace Arkanoid
             try
             {
                 XmlSerializer xs = new XmlSerializer(typeof(BlockTypes));
-                TextReader reader = Crypter.GetDecryptingTextReader(Globals.BlockTypesBasePath + filename, true);
-                BlockTypes newClass = (BlockTypes)xs.Deserialize(reader);
-                reader.Close();
+                BlockTypes newClass;
+                using (TextReader reader = Crypter.GetDecryptingTextReader(Globals.BlockTypesBasePath + filename, true))
+                    newClass = (BlockTypes)xs.Deserialize(reader);
                 return newClass;
             }
             catch (System.IO.FileNotFoundException)
