@@ -160,9 +160,9 @@ namespace Arkanoid
 			try
 			{
 				XmlSerializer decoder = new XmlSerializer(typeof(Campaign));
-				TextReader textReader = Crypter.GetDecryptingTextReader(campaignFilename, false, out hash);
-				Campaign camp = (Campaign)decoder.Deserialize(textReader);
-				textReader.Close();
+				Campaign camp;
+				using (TextReader textReader = Crypter.GetDecryptingTextReader(campaignFilename, false, out hash))
+					camp = (Campaign)decoder.Deserialize(textReader);
 				camp.filename = campaignFilename;
 				// The hash comes from decrypting the file, so a campaign not loaded from disk has
 				// none.
