@@ -40,6 +40,7 @@ namespace Arkanoid.Tests
 			for (int i = 3; i < pixels.Length; i++)
 				Assert.InRange(pixels[i], pixels[i % 3] - 8, pixels[i % 3] + 8);
 		}
+
 		[Fact]
 		public void AnEmitterShootsAsManyParticlesAsItsFrequencyAsks()
 		{

@@ -121,7 +121,7 @@ namespace Arkanoid.Tests
 		public void HighscoresClosedDuringTheFetchLeaveTheGameRunning()
 		{
 			// A server that takes the request and never answers; the fetch ends at the timeout,
-			// after the dialog is gone.
+			// after the dialog is gone. An exception the worker let through would end the run.
 			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
 			silent.Start();
 			PointServicesAt(((IPEndPoint)silent.LocalEndpoint).Port);
