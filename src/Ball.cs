@@ -333,9 +333,9 @@ namespace Arkanoid
 			// Some important variables
 			Side nearestHitSide = Side.None;
 			Corner nearestHitCorner = Corner.None;
-			double minWertHauFolgeaufmesuper = double.MaxValue;
+			double minWhereOnMoveVector = double.MaxValue;
 			int[] nearestHitBlock = new int[] {-1,-1};
-			double wonMoveVektor;
+			double whereOnMoveVector;
 			foreach(int[] blockIndex in affectedBlocks) {
 				int blockLeftXPos = level.BlockIndexToPosition(blockIndex,Side.Left);
 				int blockRightXPos = level.BlockIndexToPosition(blockIndex,Side.Right);
@@ -347,21 +347,21 @@ namespace Arkanoid
 					// Share of mWayToMove until the ball's leading edge reaches the face. A zero
 					// component gives an infinite or NaN value, which fails the checks below, so
 					// no face hit is recorded on that axis.
-					wonMoveVektor = (blockBottomYPos - (mPosition.y + radius)) / mWayToMove.y;
-					if(wonMoveVektor  >= 0) {
-						double xAtBlock = mPosition.x + wonMoveVektor * mWayToMove.x;
-						if(xAtBlock >= blockLeftXPos && xAtBlock <= blockRightXPos && wonMoveVektor < minWertHauFolgeaufmesuper) {
-							minWertHauFolgeaufmesuper = wonMoveVektor;
+					whereOnMoveVector = (blockBottomYPos - (mPosition.y + radius)) / mWayToMove.y;
+					if(whereOnMoveVector  >= 0) {
+						double xAtBlock = mPosition.x + whereOnMoveVector * mWayToMove.x;
+						if(xAtBlock >= blockLeftXPos && xAtBlock <= blockRightXPos && whereOnMoveVector < minWhereOnMoveVector) {
+							minWhereOnMoveVector = whereOnMoveVector;
 							nearestHitSide = Side.Top;
 							nearestHitBlock = blockIndex;
 						}
 					}
 				} else {
-					wonMoveVektor = (blockTopYPos - (mPosition.y - radius)) / mWayToMove.y;
-					if(wonMoveVektor  >= 0) {
-						double xAtBlock = mPosition.x + wonMoveVektor * mWayToMove.x;
-						if(xAtBlock >= blockLeftXPos && xAtBlock <= blockRightXPos && wonMoveVektor < minWertHauFolgeaufmesuper) {
-							minWertHauFolgeaufmesuper = wonMoveVektor;
+					whereOnMoveVector = (blockTopYPos - (mPosition.y - radius)) / mWayToMove.y;
+					if(whereOnMoveVector  >= 0) {
+						double xAtBlock = mPosition.x + whereOnMoveVector * mWayToMove.x;
+						if(xAtBlock >= blockLeftXPos && xAtBlock <= blockRightXPos && whereOnMoveVector < minWhereOnMoveVector) {
+							minWhereOnMoveVector = whereOnMoveVector;
 							nearestHitSide = Side.Bottom;
 							nearestHitBlock = blockIndex;
 						}
@@ -369,21 +369,21 @@ namespace Arkanoid
 				}
 				// right
 				if(mDirection.x >= 0) {
-					wonMoveVektor = (blockLeftXPos - (mPosition.x + radius)) / mWayToMove.x;
-					if(wonMoveVektor >= 0) {
-						double yAtBlock = mPosition.y + wonMoveVektor * mWayToMove.y;
-						if(yAtBlock >= blockBottomYPos && yAtBlock <= blockTopYPos && wonMoveVektor < minWertHauFolgeaufmesuper) {
-							minWertHauFolgeaufmesuper = wonMoveVektor;
+					whereOnMoveVector = (blockLeftXPos - (mPosition.x + radius)) / mWayToMove.x;
+					if(whereOnMoveVector >= 0) {
+						double yAtBlock = mPosition.y + whereOnMoveVector * mWayToMove.y;
+						if(yAtBlock >= blockBottomYPos && yAtBlock <= blockTopYPos && whereOnMoveVector < minWhereOnMoveVector) {
+							minWhereOnMoveVector = whereOnMoveVector;
 							nearestHitSide = Side.Right;
 							nearestHitBlock = blockIndex;
 						}
 					} 
 				} else {
-					wonMoveVektor = (blockRightXPos - (mPosition.x - radius)) / mWayToMove.x;
-					if(wonMoveVektor >= 0) {
-						double yAtBlock = mPosition.y + wonMoveVektor * mWayToMove.y;
-						if(yAtBlock >= blockBottomYPos && yAtBlock <= blockTopYPos && wonMoveVektor < minWertHauFolgeaufmesuper) {
-							minWertHauFolgeaufmesuper = wonMoveVektor;
+					whereOnMoveVector = (blockRightXPos - (mPosition.x - radius)) / mWayToMove.x;
+					if(whereOnMoveVector >= 0) {
+						double yAtBlock = mPosition.y + whereOnMoveVector * mWayToMove.y;
+						if(yAtBlock >= blockBottomYPos && yAtBlock <= blockTopYPos && whereOnMoveVector < minWhereOnMoveVector) {
+							minWhereOnMoveVector = whereOnMoveVector;
 							nearestHitSide = Side.Left;
 							nearestHitBlock = blockIndex;
 						}
@@ -392,40 +392,40 @@ namespace Arkanoid
 				// corners
 				Vector2 center = new Vector2(mPosition.x,mPosition.y);
 				Vector2 direction = new Vector2(mWayToMove.x,mWayToMove.y);
-				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockLeftXPos, blockBottomYPos), out wonMoveVektor) && wonMoveVektor < minWertHauFolgeaufmesuper && level.BlockCornerIsFree(Corner.BottomLeft, blockIndex)) {
-					minWertHauFolgeaufmesuper = wonMoveVektor;
+				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockLeftXPos, blockBottomYPos), out whereOnMoveVector) && whereOnMoveVector < minWhereOnMoveVector && level.BlockCornerIsFree(Corner.BottomLeft, blockIndex)) {
+					minWhereOnMoveVector = whereOnMoveVector;
 					nearestHitSide = Side.None;
 					nearestHitCorner = Corner.BottomLeft;
 					nearestHitBlock = blockIndex;
 				}
-				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockLeftXPos, blockTopYPos), out wonMoveVektor) && wonMoveVektor < minWertHauFolgeaufmesuper && level.BlockCornerIsFree(Corner.TopLeft, blockIndex)) {
-					minWertHauFolgeaufmesuper = wonMoveVektor;
+				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockLeftXPos, blockTopYPos), out whereOnMoveVector) && whereOnMoveVector < minWhereOnMoveVector && level.BlockCornerIsFree(Corner.TopLeft, blockIndex)) {
+					minWhereOnMoveVector = whereOnMoveVector;
 					nearestHitSide = Side.None;
 					nearestHitCorner = Corner.TopLeft;
 					nearestHitBlock = blockIndex;
 				}
-				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockRightXPos, blockTopYPos), out wonMoveVektor) && wonMoveVektor < minWertHauFolgeaufmesuper && level.BlockCornerIsFree(Corner.TopRight, blockIndex)) {
-					minWertHauFolgeaufmesuper = wonMoveVektor;
+				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockRightXPos, blockTopYPos), out whereOnMoveVector) && whereOnMoveVector < minWhereOnMoveVector && level.BlockCornerIsFree(Corner.TopRight, blockIndex)) {
+					minWhereOnMoveVector = whereOnMoveVector;
 					nearestHitSide = Side.None;
 					nearestHitCorner = Corner.TopRight;
 					nearestHitBlock = blockIndex;
 				}
-				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockRightXPos, blockBottomYPos), out wonMoveVektor) && wonMoveVektor < minWertHauFolgeaufmesuper && level.BlockCornerIsFree(Corner.BottomRight, blockIndex)) {
-					minWertHauFolgeaufmesuper = wonMoveVektor;
+				if(MovingCircleHitsPoint(radius, center, direction, new Vector2(blockRightXPos, blockBottomYPos), out whereOnMoveVector) && whereOnMoveVector < minWhereOnMoveVector && level.BlockCornerIsFree(Corner.BottomRight, blockIndex)) {
+					minWhereOnMoveVector = whereOnMoveVector;
 					nearestHitSide = Side.None;
 					nearestHitCorner = Corner.BottomRight;
 					nearestHitBlock = blockIndex;
 				}
 			}
 
-			// minWertHauFolgeaufmesuper is the share of mWayToMove travelled before the earliest
+			// minWhereOnMoveVector is the share of mWayToMove travelled before the earliest
 			// contact; above 1 the contact lies beyond this frame's move. The ball moves to the
 			// contact and keeps only the remaining share, so the caller's loop tests the rest
 			// again.
-			if(nearestHitBlock[0] != -1 && minWertHauFolgeaufmesuper <= 1) {
+			if(nearestHitBlock[0] != -1 && minWhereOnMoveVector <= 1) {
 				// Ball hat Block erreicht, evtl. Bewegung updaten
-				mPosition += mWayToMove * minWertHauFolgeaufmesuper;
-				mWayToMove = mWayToMove * (1 - minWertHauFolgeaufmesuper);
+				mPosition += mWayToMove * minWhereOnMoveVector;
+				mWayToMove = mWayToMove * (1 - minWhereOnMoveVector);
 				// The destroyer ball is not deflected. Its block's health becomes 0, so the block
 				// drops out of GetAffectedBlocks and the next pass goes on through it.
 				if(!IsDestroyerBall) {
