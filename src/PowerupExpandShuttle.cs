@@ -32,7 +32,7 @@ namespace Arkanoid
 			}
 			if (CollideWithShuttle(shuttle))
 			{
-				manager.ActivatePowerup(mType, u, balls);
+				manager.ActivatePowerup(mType, mDuration, balls);
 				Globals.Sounds.Play(Arkanoid.Sounds.Event.Collect_Powerup, 
 					(int)(mPosition.x * 2000 / 600f - 1000));
 				ExpandingRingEmitter emitter = new ExpandingRingEmitter();

@@ -16,7 +16,7 @@ namespace Arkanoid
         public abstract bool Update(double elapsedSeconds, Shuttle shuttle, ArrayList balls, PowerupManager manager);
         public abstract void Render();
 
-        protected double u = 10.0;
+        protected double mDuration = 10.0;
         protected int[] mSize = new int[]{10,10,10};
         protected float mDropSpeed = 70.0f;
 
