@@ -339,8 +339,7 @@ namespace Arkanoid
 			{
 				// Runs on success and failure alike, so the combo box and button are always
 				// re-enabled.
-				MethodInvoker changelystuff = new MethodInvoker(DataGatheringComplete);
-				this.Invoke(changelystuff);
+				this.Invoke(new MethodInvoker(DataGatheringComplete));
 			}
 		}
 
