@@ -614,7 +614,7 @@ namespace Arkanoid
 				Pause = true;
 
 				// free cursor when dialog should be displayed!
-				if (Globals.MainWindowInstance.OGLPanel.CurserCaptured)
+				if (Globals.MainWindowInstance.OGLPanel.CursorCaptured)
 				{
 					Globals.MainWindowInstance.OGLPanel.FreeCursorFromPanel();
 				}

@@ -190,7 +190,7 @@ namespace Arkanoid
 		private void MainWindow_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			// The pointer is held only during a game, so Escape frees it there and pauses.
-			if (e.KeyCode == Keys.Escape && OGLPanel.CurserCaptured)
+			if (e.KeyCode == Keys.Escape && OGLPanel.CursorCaptured)
 				OGLPanel.FreeCursorFromPanel();
 			Globals.GameInstance.OnKeyPress(e.KeyCode);
 		}

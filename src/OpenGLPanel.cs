@@ -16,7 +16,7 @@ namespace Arkanoid
 	public class OpenGLPanel  : System.Windows.Forms.Panel
     {
         public bool OpenGLEnabled = false;
-        public bool CurserCaptured = false;
+        public bool CursorCaptured = false;
 
         private System.ComponentModel.Container components = null;
         private IntPtr RC = IntPtr.Zero;
@@ -207,7 +207,7 @@ namespace Arkanoid
         {
             Cursor.Clip = new Rectangle(PointToScreen(Point.Empty), Size);
             Cursor.Hide();
-            CurserCaptured = true;
+            CursorCaptured = true;
             // Unpausing here restarts frame updates. That is why enableOpenGL calls this only
             // after GameInit.
             Globals.GameInstance.Pause = false;
@@ -221,7 +221,7 @@ namespace Arkanoid
             // Setting Pause stops the repaint loop in OnPaint.
             Cursor.Clip = Screen.GetBounds(this);
             Cursor.Show();
-            CurserCaptured = false;
+            CursorCaptured = false;
             Globals.GameInstance.Pause = true;
         }
 
@@ -231,7 +231,7 @@ namespace Arkanoid
             {
                 // A click re-captures the pointer only during a played campaign and only when it
                 // is not already held. The click is still passed to the game afterwards.
-                if(OpenGLEnabled && !CurserCaptured && !Globals.GameInstance.DemoMode)
+                if(OpenGLEnabled && !CursorCaptured && !Globals.GameInstance.DemoMode)
                     ClipCursorToPanel();
 
                 Globals.GameInstance.OnMousePress(e.Button);
