@@ -162,7 +162,7 @@ namespace Arkanoid
             /// </summary>
             /// <param name="path">The path to the texture file.</param>
             /// <returns>Returns the texture ID if the file was loaded, otherwise -1.</returns>
-            public static int LoadTexture(string path, TextureType textpe)
+            public static int LoadTexture(string path, TextureType textype)
             {
                 // A missing file returns -1, the same value the drawing methods treat as no
                 // texture.
@@ -201,7 +201,7 @@ namespace Arkanoid
                 }
                 // -------------------------------
 
-                int id = LoadTexture(bitmap, textpe);
+                int id = LoadTexture(bitmap, textype);
 
                 // gluBuild2DMipmaps has copied the pixels into GL memory, so the bitmap can be
                 // released.
@@ -579,19 +579,19 @@ namespace Arkanoid
             }
             private static Vector3 measureString(string text)
             {
-                float nW_totalwidth = 0.0f;
-                float nW_maxheight = 0.0f;
+                float totalWidth = 0.0f;
+                float maxHeight = 0.0f;
 
                 for (int c = 0; c < text.Length; c++)
                 {
                     // Indexes by character code, so Init must have run and every character must be
                     // below 256. Width is the sum of cell advances; height is the tallest glyph's
                     // black box.
-                    nW_totalwidth += glyphMetrics[(int)text[c]].gmfCellIncX;
-                    if (nW_maxheight < glyphMetrics[(int)text[c]].gmfBlackBoxY)
-                        nW_maxheight = glyphMetrics[(int)text[c]].gmfBlackBoxY;
+                    totalWidth += glyphMetrics[(int)text[c]].gmfCellIncX;
+                    if (maxHeight < glyphMetrics[(int)text[c]].gmfBlackBoxY)
+                        maxHeight = glyphMetrics[(int)text[c]].gmfBlackBoxY;
                 }
-                return new Vector3(nW_totalwidth, nW_maxheight, mChardepth);
+                return new Vector3(totalWidth, maxHeight, mChardepth);
 
             }
 
