@@ -737,24 +737,19 @@ namespace Arkanoid
                 // ChoosePixelFormat returns the closest supported match, so the granted color and
                 // depth bits may be lower than those asked for.
                 iFormat = Tao.Platform.Windows.Gdi.ChoosePixelFormat(HDC, ref pfd);
-                uint ErrorCode;
 
                 if (iFormat == 0)
                 {
-                    ErrorCode = GetLastError();
-                    return ErrorCode;
+                    return GetLastError();
                 }
 
 
                 //Set the isodouble pixel format for the window dc 
-                bool bResult = true;
                 // A window's pixel format can be set only once, so calling this again on the same
                 // window fails.
-                bResult = Gdi.SetPixelFormat(HDC, iFormat, ref pfd);
-                if (!bResult)
+                if (!Gdi.SetPixelFormat(HDC, iFormat, ref pfd))
                 {
-                    ErrorCode = GetLastError();
-                    return ErrorCode;
+                    return GetLastError();
                 }
 
                 //create a new render context, make it current and return it. the
@@ -763,17 +758,14 @@ namespace Arkanoid
                 refRC = Tao.Platform.Windows.Wgl.wglCreateContext(HDC);
                 if (refRC == System.IntPtr.Zero)
                 {
-                    ErrorCode = GetLastError();
-                    return ErrorCode;
+                    return GetLastError();
 
                 }
 
-                bool Res = true;
-                Res = Tao.Platform.Windows.Wgl.wglMakeCurrent(HDC, refRC);
-                if (!Res)
+                if (!Tao.Platform.Windows.Wgl.wglMakeCurrent(HDC, refRC))
                 {
 
-                    ErrorCode = GetLastError();
+                    uint ErrorCode = GetLastError();
 
                     // The context is deleted here because the caller gets no usable context on
                     // this path.
