@@ -43,9 +43,9 @@ namespace Arkanoid
                 // Each axis maps rand.Next(0, RAND_MAX), which is 0 to 32766, over 32768 into [0,
                 // 1), then into [-5, 5) before scaling. For example, 16384 gives 0.5 * 10 - 5 = 0.
                 p.Velocity = new Vector3(
-                                (((10 * ((float)rand.Next(0, RAND_MAX) / 32768.0f))) - 5) * ParticleSpeedScale,
-                                (((10 * ((float)rand.Next(0, RAND_MAX) / 32768.0f))) - 5) * ParticleSpeedScale,
-                                (((10 * ((float)rand.Next(0, RAND_MAX) / 32768.0f))) - 5) * ParticleSpeedScale);
+                                (((10 * (rand.Next(0, RAND_MAX) / 32768.0f))) - 5) * ParticleSpeedScale,
+                                (((10 * (rand.Next(0, RAND_MAX) / 32768.0f))) - 5) * ParticleSpeedScale,
+                                (((10 * (rand.Next(0, RAND_MAX) / 32768.0f))) - 5) * ParticleSpeedScale);
                 mParticleList.Add(p);
             }
         }

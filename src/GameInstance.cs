@@ -204,7 +204,7 @@ namespace Arkanoid
 			Gl.glLoadIdentity();
 			// Vertical field of view 90°, with near 0.3 and far 8000. An 800x600 panel gives an
 			// aspect of 1.333. A height of 0 gives an infinite aspect.
-			Glu.gluPerspective(90.0f, (double)width / (double)height,0.3f, 8000.0f);
+			Glu.gluPerspective(90.0f, (double)width / height,0.3f, 8000.0f);
 
 			Gl.glMatrixMode(Gl.GL_MODELVIEW);
 			Gl.glLoadIdentity();
@@ -750,7 +750,7 @@ namespace Arkanoid
 
 			Gl.glMatrixMode(Gl.GL_PROJECTION);
 			Gl.glLoadIdentity();
-			Glu.gluPerspective(90.0f, (double)width / (double)height,0.3f, 8000.0f);
+			Glu.gluPerspective(90.0f, (double)width / height,0.3f, 8000.0f);
 
 			Gl.glMatrixMode(Gl.GL_MODELVIEW);
 			Gl.glLoadIdentity();

@@ -174,7 +174,7 @@ namespace Arkanoid
                 // --------------------------------------	
                 // -------- Texture downsize code -------
                 double sq = bitmap.Width * bitmap.Height;
-                double sx = (double)Globals.Config.MaxTexSize * (double)Globals.Config.MaxTexSize;
+                double sx = (double)Globals.Config.MaxTexSize * Globals.Config.MaxTexSize;
                 // Shrinks by area while keeping the aspect ratio: both sides scale by
                 // sqrt(MaxTexSize² / area), then are made even. A 2048×1024 image with MaxTexSize
                 // 1024 gives ratio 0.5, width 1448 and height 1448 * 1024 / 2048 = 724, about
@@ -182,13 +182,13 @@ namespace Arkanoid
                 if (sq > sx)
                 {
                     double ratio = sx / sq;
-                    double newx = Math.Sqrt(ratio) * (double)bitmap.Width;
+                    double newx = Math.Sqrt(ratio) * bitmap.Width;
                     int newdx = Convert.ToInt32(newx);
                     if (newdx % 2 != 0)
                         newdx -= 1;
                     // Height derives from the already rounded width so the aspect ratio follows
                     // the width actually used.
-                    double newy = ((double)newdx) * (double)bitmap.Height / (double)bitmap.Width;
+                    double newy = (double)newdx * bitmap.Height / bitmap.Width;
                     int newdy = Convert.ToInt32(newy);
                     if (newdy % 2 != 0)
                         newdy -= 1;
@@ -448,7 +448,7 @@ namespace Arkanoid
 
                 Gl.glNormal3f(normal[0], normal[1], normal[2]);
                 Gl.glBegin(Gl.GL_QUADS);
-                double[] step = new double[] { (double)(size[0]) / (subdivisions), (double)(size[1]) / (subdivisions), (double)(size[2]) / (subdivisions) };
+                double[] step = new double[] { (double)size[0] / subdivisions, (double)size[1] / subdivisions, (double)size[2] / subdivisions };
                 int[] subd = new int[] { (size[0] == 0 ? 1 : subdivisions), (size[1] == 0 ? 1 : subdivisions), (size[2] == 0 ? 1 : subdivisions) };
                 for (int[] i = new int[3] { 0, 0, 0 }; i[0] < subd[0]; i[0]++)
                     for (i[1] = 0; i[1] < subd[1]; i[1]++)
@@ -478,11 +478,11 @@ namespace Arkanoid
                                                     // row) / subdivisions, so v runs from 1 at the lower
                                                     // edge to 0 at the upper edge.
                                                     if (size[0] == 0)
-                                                        Gl.glTexCoord2d((double)(i[j] + 1) / (double)subd[j], (((double)subdivisions - (double)(i[k]))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)(i[j] + 1) / subd[j], (double)(subdivisions - i[k]) / subd[k]);
                                                     else if (size[1] == 0)
-                                                        Gl.glTexCoord2d((double)i[j] / (double)subd[j], (double)(i[k] + 1) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)i[j] / subd[j], (double)(i[k] + 1) / subd[k]);
                                                     else
-                                                        Gl.glTexCoord2d((double)i[j] / (double)subd[j], (((double)subdivisions - (double)(i[k]))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)i[j] / subd[j], (double)(subdivisions - i[k]) / subd[k]);
                                                 }
                                                 Gl.glVertex3d(fromcorner[0], fromcorner[1], fromcorner[2] + step[2]);
                                                 break;
@@ -492,11 +492,11 @@ namespace Arkanoid
                                                 if (texID != -1)
                                                 {
                                                     if (size[0] == 0)
-                                                        Gl.glTexCoord2d((double)i[j] / (double)subd[j], (((double)subdivisions - (double)(i[k]))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)i[j] / subd[j], (double)(subdivisions - i[k]) / subd[k]);
                                                     else if (size[1] == 0)
-                                                        Gl.glTexCoord2d((double)(i[j] + 1) / (double)subd[j], (double)(i[k] + 1) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)(i[j] + 1) / subd[j], (double)(i[k] + 1) / subd[k]);
                                                     else
-                                                        Gl.glTexCoord2d((double)(i[j] + 1) / (double)subd[j], (((double)subdivisions - (double)(i[k]))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)(i[j] + 1) / subd[j], (double)(subdivisions - i[k]) / subd[k]);
                                                 }
                                                 Gl.glVertex3d(fromcorner[0] + step[0], fromcorner[1], (step[1] == 0 ? fromcorner[2] + step[2] : fromcorner[2]));
                                                 break;
@@ -506,11 +506,11 @@ namespace Arkanoid
                                                 if (texID != -1)
                                                 {
                                                     if (size[0] == 0)
-                                                        Gl.glTexCoord2d((double)i[j] / (double)subd[j], (((double)subdivisions - (double)(i[k] + 1))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)i[j] / subd[j], (double)(subdivisions - (i[k] + 1)) / subd[k]);
                                                     else if (size[1] == 0)
-                                                        Gl.glTexCoord2d((double)(i[j] + 1) / (double)subd[j], (double)(i[k]) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)(i[j] + 1) / subd[j], (double)i[k] / subd[k]);
                                                     else
-                                                        Gl.glTexCoord2d((double)(i[j] + 1) / (double)subd[j], (((double)subdivisions - (double)(i[k] + 1))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)(i[j] + 1) / subd[j], (double)(subdivisions - (i[k] + 1)) / subd[k]);
                                                 }
                                                 Gl.glVertex3d(fromcorner[0] + step[0], fromcorner[1] + step[1], fromcorner[2]);
                                                 break;
@@ -520,11 +520,11 @@ namespace Arkanoid
                                                 if (texID != -1)
                                                 {
                                                     if (size[0] == 0)
-                                                        Gl.glTexCoord2d((double)(i[j] + 1) / (double)subd[j], (((double)subdivisions - (double)(i[k] + 1))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)(i[j] + 1) / subd[j], (double)(subdivisions - (i[k] + 1)) / subd[k]);
                                                     else if (size[1] == 0)
-                                                        Gl.glTexCoord2d((double)i[j] / (double)subd[j], (double)(i[k]) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)i[j] / subd[j], (double)i[k] / subd[k]);
                                                     else
-                                                        Gl.glTexCoord2d((double)i[j] / (double)subd[j], (((double)subdivisions - (double)(i[k] + 1))) / (double)subd[k]);
+                                                        Gl.glTexCoord2d((double)i[j] / subd[j], (double)(subdivisions - (i[k] + 1)) / subd[k]);
                                                 }
                                                 Gl.glVertex3d(fromcorner[0], fromcorner[1] + step[1], (step[1] == 0 ? fromcorner[2] : fromcorner[2] + step[2]));
                                                 break;
@@ -587,9 +587,9 @@ namespace Arkanoid
                     // Indexes by character code, so Init must have run and every character must be
                     // below 256. Width is the sum of cell advances; height is the tallest glyph's
                     // black box.
-                    totalWidth += glyphMetrics[(int)text[c]].gmfCellIncX;
-                    if (maxHeight < glyphMetrics[(int)text[c]].gmfBlackBoxY)
-                        maxHeight = glyphMetrics[(int)text[c]].gmfBlackBoxY;
+                    totalWidth += glyphMetrics[text[c]].gmfCellIncX;
+                    if (maxHeight < glyphMetrics[text[c]].gmfBlackBoxY)
+                        maxHeight = glyphMetrics[text[c]].gmfBlackBoxY;
                 }
                 return new Vector3(totalWidth, maxHeight, mChardepth);
 
@@ -619,7 +619,7 @@ namespace Arkanoid
                 // x and y are divided by size because the scale is already on the matrix; with
                 // size 20 and x = 100 the shift is 5 glyph units, which lands at 100. z is not
                 // divided because the z scale is 1.
-                Gl.glTranslatef((float)x / size, (float)y / size, (float)z);
+                Gl.glTranslatef(x / size, y / size, z);
                 Gl.glDisable(Gl.GL_TEXTURE_2D);
                 Gl.glColor3ub(color.R, color.G, color.B);
                 Gl.glListBase(1000);

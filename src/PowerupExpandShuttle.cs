@@ -36,7 +36,7 @@ namespace Arkanoid
 				Globals.Sounds.Play(Arkanoid.Sounds.Event.Collect_Powerup, 
 					(int)(mPosition.x * 2000 / 600f - 1000));
 				ExpandingRingEmitter emitter = new ExpandingRingEmitter();
-				emitter.spawn(new Vector3(mPosition.x, (float)shuttle.mShuttleSize[1], mPosition.z), 1.4f, 3.0f, 150,
+				emitter.spawn(new Vector3(mPosition.x, shuttle.mShuttleSize[1], mPosition.z), 1.4f, 3.0f, 150,
 						ParticleSystemManager.Instance.GetOpenGLIndexForParticleTexture("ringParticle"));
 
 				ParticleSystemManager.Instance.AddOneTimeParticleSystem(emitter);
@@ -52,7 +52,7 @@ namespace Arkanoid
 			// -1 sets every attribute bit, so the pop below undoes the material changes made here.
 			Gl.glPushAttrib(-1);
 
-			Gl.glTranslatef((float)mPosition.x, (float)mPosition.y, (float)mPosition.z);
+			Gl.glTranslatef(mPosition.x, mPosition.y, mPosition.z);
 			Gl.glRotatef(yRotation, 0, 1, 0);
 
 			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT_AND_DIFFUSE, new float[] { 0.5f, 0.5f, 0.5f, 1.0f });
