@@ -289,7 +289,7 @@ namespace Arkanoid
 				if(mCurrentLevelNumber < mCurrentCampaign.LevelCount)
 				{
 					// The old level is kept until the new one is set up, and only then disposed.
-					Level c = mCurrentLevel;
+					Level oldLevel = mCurrentLevel;
 					mCurrentLevel = mCurrentCampaign[mCurrentLevelNumber];
 					mCurrentLevel.InitForRendering();
 					mGameField.ChangeSkin(Globals.Skins[mCurrentLevel.Skinname]);
@@ -300,7 +300,7 @@ namespace Arkanoid
 					mGameState = GameState.BallOnShuttle;
 
 					// dispose old level!
-					c.Dispose();
+					oldLevel.Dispose();
 				}
 				else
 				{
