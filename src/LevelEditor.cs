@@ -858,9 +858,7 @@ namespace Arkanoid
 		private int GetBlockTypeFromPanelLevel(int x, int y)
 		{
 
-			int Erg = level[GetLevelXFromPanelLevelX(x), GetLevelYFromPanelLevelY(y)].BlockType;
-		
-			return Erg;
+			return level[GetLevelXFromPanelLevelX(x), GetLevelYFromPanelLevelY(y)].BlockType;
 		}
 
 		private void comboBoxSkin_SelectedIndexChanged(object sender, System.EventArgs e)
