@@ -49,7 +49,7 @@ namespace Arkanoid
                 RingParticle p = new RingParticle();
                 // The zero Z component keeps this second ring in the XY plane.
                 p.InitialOffset = new Vector3(-50 + rand.Next(0, 100), -50 + rand.Next(0, 100), 0);
-                p.InitialOffset = Vector3.Normalize(p.InitialOffset); ; // normalize for uniformity
+                p.InitialOffset = Vector3.Normalize(p.InitialOffset); // normalize for uniformity
 
                 p.Velocity = p.InitialOffset * 16;
                 p.Position = SystemPosition + p.InitialOffset;
