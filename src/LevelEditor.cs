@@ -46,14 +46,14 @@ namespace Arkanoid
 		private System.Windows.Forms.MenuItem menuItemBlockTypesSave;
 		private System.Windows.Forms.MenuItem menuItemBlockTypesSaveAs;
         private System.Windows.Forms.MenuItem menuItemEvraRelExit;
-		private System.Windows.Forms.MenuItem menuItem6;
+		private System.Windows.Forms.MenuItem menuItemEvraRelSeparator;
 		private System.Windows.Forms.MenuItem menuItemBlockTypesNew;
 		private System.Windows.Forms.MenuItem menuItemBlockTypesAdd;
 		private System.Windows.Forms.OpenFileDialog addTextureDialog;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
-		private System.Windows.Forms.Label label3;
-		private System.Windows.Forms.Label label4;
+		private System.Windows.Forms.Label lblHealth;
+		private System.Windows.Forms.Label lblPowerUp;
+		private System.Windows.Forms.Label lblBounceSound;
+		private System.Windows.Forms.Label lblDestroySound;
 		private System.Windows.Forms.ComboBox comboBoxTexture;
 		private System.Windows.Forms.ComboBox comboBoxHealth;
 		private System.Windows.Forms.ComboBox comboBoxPowerUp;
@@ -62,7 +62,7 @@ namespace Arkanoid
 		private System.Windows.Forms.Panel panelBlockDetails;
 		private System.Windows.Forms.Panel panelLevelEditor;
 		private System.Windows.Forms.ComboBox comboBoxBlockTypeName;
-		private System.Windows.Forms.Label label5;
+		private System.Windows.Forms.Label lblPoints;
 		private System.Windows.Forms.ComboBox comboBoxPoints;
 		private System.Windows.Forms.Label lblSkin;
 		private System.Windows.Forms.ComboBox comboBoxSkin;
@@ -132,7 +132,7 @@ namespace Arkanoid
 			this.mainMenu1 = new System.Windows.Forms.MainMenu(this.components);
 			this.menuItemEvraRel = new System.Windows.Forms.MenuItem();
 			this.menuItemEvraRelSubmit = new System.Windows.Forms.MenuItem();
-			this.menuItem6 = new System.Windows.Forms.MenuItem();
+			this.menuItemEvraRelSeparator = new System.Windows.Forms.MenuItem();
 			this.menuItemEvraRelExit = new System.Windows.Forms.MenuItem();
 			this.menuItemLevel = new System.Windows.Forms.MenuItem();
 			this.menuItemLevelNew = new System.Windows.Forms.MenuItem();
@@ -159,16 +159,16 @@ namespace Arkanoid
 			this.panelBlockDetails = new System.Windows.Forms.Panel();
 			this.pbCurrentBlockTypeTexture = new System.Windows.Forms.PictureBox();
 			this.comboBoxPoints = new System.Windows.Forms.ComboBox();
-			this.label5 = new System.Windows.Forms.Label();
+			this.lblPoints = new System.Windows.Forms.Label();
 			this.comboBoxBlockTypeName = new System.Windows.Forms.ComboBox();
 			this.comboBoxDestroySound = new System.Windows.Forms.ComboBox();
 			this.comboBoxBounceSound = new System.Windows.Forms.ComboBox();
 			this.comboBoxPowerUp = new System.Windows.Forms.ComboBox();
 			this.comboBoxHealth = new System.Windows.Forms.ComboBox();
-			this.label3 = new System.Windows.Forms.Label();
-			this.label4 = new System.Windows.Forms.Label();
-			this.label1 = new System.Windows.Forms.Label();
-			this.label2 = new System.Windows.Forms.Label();
+			this.lblBounceSound = new System.Windows.Forms.Label();
+			this.lblDestroySound = new System.Windows.Forms.Label();
+			this.lblHealth = new System.Windows.Forms.Label();
+			this.lblPowerUp = new System.Windows.Forms.Label();
 			this.comboBoxTexture = new System.Windows.Forms.ComboBox();
 			this.groupBoxLevel = new System.Windows.Forms.GroupBox();
 			this.tbxLevelFinishPoints = new System.Windows.Forms.TextBox();
@@ -199,7 +199,7 @@ namespace Arkanoid
 			this.menuItemEvraRel.Index = 0;
 			this.menuItemEvraRel.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
                                                                                            this.menuItemEvraRelSubmit,
-                                                                                           this.menuItem6,
+                                                                                           this.menuItemEvraRelSeparator,
                                                                                            this.menuItemEvraRelExit});
 			this.menuItemEvraRel.Text = "Global";
 			// 
@@ -209,10 +209,10 @@ namespace Arkanoid
 			this.menuItemEvraRelSubmit.Text = "Submit Level ...";
 			this.menuItemEvraRelSubmit.Click += new System.EventHandler(this.menuItemEvraRelSubmit_Click);
 			// 
-			// menuItem6
+			// menuItemEvraRelSeparator
 			// 
-			this.menuItem6.Index = 1;
-			this.menuItem6.Text = "-";
+			this.menuItemEvraRelSeparator.Index = 1;
+			this.menuItemEvraRelSeparator.Text = "-";
 			// 
 			// menuItemEvraRelExit
 			// 
@@ -383,16 +383,16 @@ namespace Arkanoid
 			// 
 			this.panelBlockDetails.Controls.Add(this.pbCurrentBlockTypeTexture);
 			this.panelBlockDetails.Controls.Add(this.comboBoxPoints);
-			this.panelBlockDetails.Controls.Add(this.label5);
+			this.panelBlockDetails.Controls.Add(this.lblPoints);
 			this.panelBlockDetails.Controls.Add(this.comboBoxBlockTypeName);
 			this.panelBlockDetails.Controls.Add(this.comboBoxDestroySound);
 			this.panelBlockDetails.Controls.Add(this.comboBoxBounceSound);
 			this.panelBlockDetails.Controls.Add(this.comboBoxPowerUp);
 			this.panelBlockDetails.Controls.Add(this.comboBoxHealth);
-			this.panelBlockDetails.Controls.Add(this.label3);
-			this.panelBlockDetails.Controls.Add(this.label4);
-			this.panelBlockDetails.Controls.Add(this.label1);
-			this.panelBlockDetails.Controls.Add(this.label2);
+			this.panelBlockDetails.Controls.Add(this.lblBounceSound);
+			this.panelBlockDetails.Controls.Add(this.lblDestroySound);
+			this.panelBlockDetails.Controls.Add(this.lblHealth);
+			this.panelBlockDetails.Controls.Add(this.lblPowerUp);
 			this.panelBlockDetails.Controls.Add(this.comboBoxTexture);
 			this.panelBlockDetails.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.panelBlockDetails.Location = new System.Drawing.Point(3, 16);
@@ -420,13 +420,13 @@ namespace Arkanoid
 			this.comboBoxPoints.TabIndex = 15;
 			this.comboBoxPoints.SelectedIndexChanged += new System.EventHandler(this.comboBoxPoints_SelectedIndexChanged);
 			// 
-			// label5
+			// lblPoints
 			// 
-			this.label5.Location = new System.Drawing.Point(12, 176);
-			this.label5.Name = "label5";
-			this.label5.Size = new System.Drawing.Size(84, 16);
-			this.label5.TabIndex = 14;
-			this.label5.Text = "Points";
+			this.lblPoints.Location = new System.Drawing.Point(12, 176);
+			this.lblPoints.Name = "lblPoints";
+			this.lblPoints.Size = new System.Drawing.Size(84, 16);
+			this.lblPoints.TabIndex = 14;
+			this.lblPoints.Text = "Points";
 			// 
 			// comboBoxBlockTypeName
 			// 
@@ -472,37 +472,37 @@ namespace Arkanoid
 			this.comboBoxHealth.TabIndex = 7;
 			this.comboBoxHealth.SelectedIndexChanged += new System.EventHandler(this.comboBoxHealth_SelectedIndexChanged);
 			// 
-			// label3
+			// lblBounceSound
 			// 
-			this.label3.Location = new System.Drawing.Point(12, 128);
-			this.label3.Name = "label3";
-			this.label3.Size = new System.Drawing.Size(84, 16);
-			this.label3.TabIndex = 5;
-			this.label3.Text = "Bounce Sound";
+			this.lblBounceSound.Location = new System.Drawing.Point(12, 128);
+			this.lblBounceSound.Name = "lblBounceSound";
+			this.lblBounceSound.Size = new System.Drawing.Size(84, 16);
+			this.lblBounceSound.TabIndex = 5;
+			this.lblBounceSound.Text = "Bounce Sound";
 			// 
-			// label4
+			// lblDestroySound
 			// 
-			this.label4.Location = new System.Drawing.Point(12, 152);
-			this.label4.Name = "label4";
-			this.label4.Size = new System.Drawing.Size(84, 16);
-			this.label4.TabIndex = 6;
-			this.label4.Text = "Destroy Sound";
+			this.lblDestroySound.Location = new System.Drawing.Point(12, 152);
+			this.lblDestroySound.Name = "lblDestroySound";
+			this.lblDestroySound.Size = new System.Drawing.Size(84, 16);
+			this.lblDestroySound.TabIndex = 6;
+			this.lblDestroySound.Text = "Destroy Sound";
 			// 
-			// label1
+			// lblHealth
 			// 
-			this.label1.Location = new System.Drawing.Point(12, 80);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(84, 16);
-			this.label1.TabIndex = 3;
-			this.label1.Text = "Health";
+			this.lblHealth.Location = new System.Drawing.Point(12, 80);
+			this.lblHealth.Name = "lblHealth";
+			this.lblHealth.Size = new System.Drawing.Size(84, 16);
+			this.lblHealth.TabIndex = 3;
+			this.lblHealth.Text = "Health";
 			// 
-			// label2
+			// lblPowerUp
 			// 
-			this.label2.Location = new System.Drawing.Point(12, 104);
-			this.label2.Name = "label2";
-			this.label2.Size = new System.Drawing.Size(84, 16);
-			this.label2.TabIndex = 4;
-			this.label2.Text = "PowerUp";
+			this.lblPowerUp.Location = new System.Drawing.Point(12, 104);
+			this.lblPowerUp.Name = "lblPowerUp";
+			this.lblPowerUp.Size = new System.Drawing.Size(84, 16);
+			this.lblPowerUp.TabIndex = 4;
+			this.lblPowerUp.Text = "PowerUp";
 			// 
 			// comboBoxTexture
 			// 

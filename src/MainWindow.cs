@@ -15,7 +15,7 @@ namespace Arkanoid
 		private System.Windows.Forms.MenuItem menuItemGamePlay;
 		private System.Windows.Forms.MenuItem menuItemGameDemo;
 		private System.Windows.Forms.MenuItem menuItemGameLevelEditor;
-		private System.Windows.Forms.MenuItem menuItem4;
+		private System.Windows.Forms.MenuItem menuItemGameSeparator;
 		private System.Windows.Forms.MenuItem menuItemGameExit;
 		private System.ComponentModel.IContainer components;
 
@@ -45,7 +45,7 @@ namespace Arkanoid
 			this.menuItemGamePlay = new System.Windows.Forms.MenuItem();
 			this.menuItemGameDemo = new System.Windows.Forms.MenuItem();
 			this.menuItemGameLevelEditor = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
+			this.menuItemGameSeparator = new System.Windows.Forms.MenuItem();
 			this.menuItemGameExit = new System.Windows.Forms.MenuItem();
 			this.SuspendLayout();
 			// 
@@ -69,7 +69,7 @@ namespace Arkanoid
 																						 this.menuItemGamePlay,
 																						 this.menuItemGameDemo,
 																						 this.menuItemGameLevelEditor,
-																						 this.menuItem4,
+																						 this.menuItemGameSeparator,
 																						 this.menuItemGameExit});
 			this.menuItemGame.Text = "Game";
 			this.menuItemGame.Popup += new System.EventHandler(this.PauseRepaint);
@@ -93,10 +93,10 @@ namespace Arkanoid
 			this.menuItemGameLevelEditor.Text = "Level Editor...";
 			this.menuItemGameLevelEditor.Click += new System.EventHandler(this.menuItemGameLevelEditor_Click);
 			// 
-			// menuItem4
+			// menuItemGameSeparator
 			// 
-			this.menuItem4.Index = 3;
-			this.menuItem4.Text = "-";
+			this.menuItemGameSeparator.Index = 3;
+			this.menuItemGameSeparator.Text = "-";
 			// 
 			// menuItemGameExit
 			// 
