@@ -296,8 +296,8 @@ namespace Arkanoid
 						// Example: shuttle at 100, width 80, hit at 160 gives 0.5, adding 7.5
 						// degrees.
 						float drehx = ((xPos-shuttle.CurrentPos) / shuttle.mShuttleSize[0]) * 2 - 1; 	// jetzt ist sie zwischen -1 und 1
-						float drehsicht = maxDrehwinkelShuttleHitx * drehx;
-						Apprallwinkel += drehSpeed + drehsicht;
+						float drehHitx = maxDrehwinkelShuttleHitx * drehx;
+						Apprallwinkel += drehSpeed + drehHitx;
 						// Clamped to 20..160 degrees, so the ball never leaves flatter than 20
 						// degrees to the horizontal.
 						if(Math.Abs(Apprallwinkel) < minApprallwinkel) {
@@ -445,10 +445,10 @@ namespace Arkanoid
 							// The vector from the corner to the ball center, turned by 90 degrees,
 							// is the tangent at the contact. The new direction is this unit
 							// tangent minus the old direction, normalized again.
-							Vector2 tmp = new Vector2(pos[1] - mPosition.y, mPosition.x - pos[0]);
-							tmp = Vector2.Normalize(tmp);
-							mDirection.x = tmp.x - mDirection.x;
-							mDirection.y = tmp.y - mDirection.y;
+							Vector2 tangent = new Vector2(pos[1] - mPosition.y, mPosition.x - pos[0]);
+							tangent = Vector2.Normalize(tangent);
+							mDirection.x = tangent.x - mDirection.x;
+							mDirection.y = tangent.y - mDirection.y;
 							mDirection = Vector3.Normalize(mDirection);
 							mWayToMove = mDirection*mWayToMove.Length;
 							break;
@@ -558,16 +558,16 @@ namespace Arkanoid
 			double a = direction.x*direction.x + direction.y*direction.y;
 			double p = 2 * (direction.x*(point.x - center.x) + direction.y*(point.y - center.y)) / a;
 			double q = ((point.x - center.x)*(point.x - center.x) + (point.y - center.y)*(point.y - center.y) - radius*radius) / a;
-			double helper = p*p-4*q;
-			if(helper >= 0) {
-				double t1 = (-p - Math.Sqrt(helper)) / 2;
+			double discriminant = p*p-4*q;
+			if(discriminant >= 0) {
+				double t1 = (-p - Math.Sqrt(discriminant)) / 2;
 				// t1 is the smaller root. When the circle already covers the point at the start (q
 				// < 0), t1 is negative and t2 is used.
 				if(t1 >= 0 && t1 <= 1) {
 					WhereOnMoveVector = t1;
 					return true;
 				} else {
-					double t2 = (-p + Math.Sqrt(helper)) / 2;
+					double t2 = (-p + Math.Sqrt(discriminant)) / 2;
 					if(t2 >= 0 && t2 <= 1) {
 						WhereOnMoveVector = t2;
 						return true;
