@@ -14,9 +14,9 @@ namespace Arkanoid
     {
         public abstract class Shaders
         {
-            private static int p = 0;
-            private static int v = 0;
-            private static int f = 0;
+            private static int program = 0;
+            private static int vertexShader = 0;
+            private static int fragmentShader = 0;
 
             /// <summary>
             /// Varying names and types must match the vertex shader exactly, or linking fails.
@@ -120,20 +120,20 @@ namespace Arkanoid
             /// </summary>
             public static void Load()
             {
-                v = Gl.glCreateShaderObjectARB(Gl.GL_VERTEX_SHADER);
-                f = Gl.glCreateShaderObjectARB(Gl.GL_FRAGMENT_SHADER);
+                vertexShader = Gl.glCreateShaderObjectARB(Gl.GL_VERTEX_SHADER);
+                fragmentShader = Gl.glCreateShaderObjectARB(Gl.GL_FRAGMENT_SHADER);
 
-                Gl.glShaderSourceARB(v, 1, new string[] { vert }, null);
-                Gl.glShaderSourceARB(f, 1, new string[] { frag }, null);
+                Gl.glShaderSourceARB(vertexShader, 1, new string[] { vert }, null);
+                Gl.glShaderSourceARB(fragmentShader, 1, new string[] { frag }, null);
 
-                Gl.glCompileShaderARB(v);
-                Gl.glCompileShaderARB(f);
+                Gl.glCompileShaderARB(vertexShader);
+                Gl.glCompileShaderARB(fragmentShader);
 
-                p = Gl.glCreateProgramObjectARB();
-                Gl.glAttachObjectARB(p, f);
-                Gl.glAttachObjectARB(p, v);
-                Gl.glLinkProgramARB(p);
-                Gl.glUseProgramObjectARB(p);
+                program = Gl.glCreateProgramObjectARB();
+                Gl.glAttachObjectARB(program, fragmentShader);
+                Gl.glAttachObjectARB(program, vertexShader);
+                Gl.glLinkProgramARB(program);
+                Gl.glUseProgramObjectARB(program);
             }
 
             /// <summary>
@@ -142,10 +142,10 @@ namespace Arkanoid
             /// </summary>
             public static void Unload()
             {
-                if (p != 0)
+                if (program != 0)
                 {
-                    Gl.glDetachObjectARB(p, v);
-                    Gl.glDetachObjectARB(p, f);
+                    Gl.glDetachObjectARB(program, vertexShader);
+                    Gl.glDetachObjectARB(program, fragmentShader);
                     Gl.glUseProgram(0);
                 }
             }
