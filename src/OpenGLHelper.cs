@@ -611,7 +611,7 @@ namespace Arkanoid
                 Gl.glPushMatrix();
                 // Saves every attribute group so the disabled texturing and the new color are
                 // undone by glPopAttrib.
-                Gl.glPushAttrib(unchecked((int)0xFFFFFFFF));
+                Gl.glPushAttrib(Gl.GL_ALL_ATTRIB_BITS);
                 Gl.glScalef(size, size, 1);
                 // Shifting by half the measured width and height centers the string on (x, y)
                 // instead of starting it there.

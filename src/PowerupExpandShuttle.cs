@@ -49,8 +49,8 @@ namespace Arkanoid
 		public override void Render()
 		{
 			Gl.glPushMatrix();
-			// -1 sets every attribute bit, so the pop below undoes the material changes made here.
-			Gl.glPushAttrib(-1);
+			// Every attribute bit is pushed, so the pop below undoes the material changes made here.
+			Gl.glPushAttrib(Gl.GL_ALL_ATTRIB_BITS);
 
 			Gl.glTranslatef(mPosition.x, mPosition.y, mPosition.z);
 			Gl.glRotatef(yRotation, 0, 1, 0);
