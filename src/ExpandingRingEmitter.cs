@@ -119,11 +119,10 @@ namespace Arkanoid
             Gl.glDisable(Gl.GL_DEPTH_TEST);
             Gl.glBindTexture(Gl.GL_TEXTURE_2D, Texture);
 
-            int i;
             // One colour is set before the loop, so every particle in this draw shares the same
             // tint.
             Gl.glColor3ub(Color.R, Color.G, Color.B);
-            for (i = 0; i < mParticleList.Count; i++)
+            for (int i = 0; i < mParticleList.Count; i++)
             {
                 mParticleList[i].Render(ParticleSize);
             }

@@ -553,8 +553,7 @@ namespace Arkanoid
 
                 mChardepth = chardepth;
 
-                IntPtr font;
-                font = Gdi.CreateFont(0, 0, escape, orientation, (bold ? 700 : 0), (italic), (underline),
+                IntPtr font = Gdi.CreateFont(0, 0, escape, orientation, (bold ? 700 : 0), (italic), (underline),
                                         (strikeout), Gdi.ANSI_CHARSET,
                                         Gdi.OUT_TT_PRECIS,
                                         Gdi.CLIP_DEFAULT_PRECIS, Gdi.ANTIALIASED_QUALITY,
@@ -603,9 +602,7 @@ namespace Arkanoid
                 float dx = 0.0f;
                 float dy = 0.0f;
                 float dz = 0.0f;
-                Vector3 dims;
-
-                dims = measureString(str);
+                Vector3 dims = measureString(str);
                 dy -= dims.y / 2.0f;
                 dx -= dims.x / 2.0f;
                 Gl.glPushMatrix();
@@ -701,7 +698,6 @@ namespace Arkanoid
             /// </summary>
             public static uint CreateRenderingContext(IntPtr HWND, ref IntPtr HDC, ref IntPtr refRC)
             {
-                int iFormat = 0;
                 HDC = User.GetDC(HWND);
 
                 Tao.Platform.Windows.Wgl.wglSwapLayerBuffers(HDC, WGL_SWAP_MAIN_PLANE);
@@ -736,7 +732,7 @@ namespace Arkanoid
                 pfd.dwDamageMask = 0;
                 // ChoosePixelFormat returns the closest supported match, so the granted color and
                 // depth bits may be lower than those asked for.
-                iFormat = Tao.Platform.Windows.Gdi.ChoosePixelFormat(HDC, ref pfd);
+                int iFormat = Tao.Platform.Windows.Gdi.ChoosePixelFormat(HDC, ref pfd);
 
                 if (iFormat == 0)
                 {
