@@ -81,7 +81,7 @@ namespace Arkanoid
             {
                 case PSEmitterShape.PS_ES_POINT:
                     // The up tilt is a random angle within plus or minus emitterAngle.
-                    rotationUpAngle = RandomHelper.randMinusOne2One() * (float)mPSInitInfo.emitterAngle;
+                    rotationUpAngle = RandomHelper.randMinusOne2One() * mPSInitInfo.emitterAngle;
                     rotationSideAngle = (float)(RandomHelper.randZero2Pi() * 2.0f * C_180_OVER_PI * mPSInitInfo.emitterAngle);
 
                     // A random angle in [-pi, pi] around the emitter. The extra random radius
@@ -94,7 +94,7 @@ namespace Arkanoid
                     RandomHelper.randMinusOne2One() * mPSInitInfo.emitterVariance);
                     break;
                 case PSEmitterShape.PS_ES_CIRCLE:
-                    rotationUpAngle = RandomHelper.randMinusOne2One() * (float)mPSInitInfo.emitterAngle;
+                    rotationUpAngle = RandomHelper.randMinusOne2One() * mPSInitInfo.emitterAngle;
                     rotationSideAngle = (float)(RandomHelper.randZero2Pi() * 2.0f * C_180_OVER_PI * mPSInitInfo.emitterAngle);
 
                     // The full radius is used here, so points lie on the ring, moved only by the
@@ -107,7 +107,7 @@ namespace Arkanoid
                     RandomHelper.randMinusOne2One() * mPSInitInfo.emitterVariance);
                     break;
                 case PSEmitterShape.PS_ES_SQUARE:
-                    rotationUpAngle = RandomHelper.randMinusOne2One() * (float)mPSInitInfo.emitterAngle;
+                    rotationUpAngle = RandomHelper.randMinusOne2One() * mPSInitInfo.emitterAngle;
                     rotationSideAngle = (float)(RandomHelper.randZero2Pi() * 2.0f * C_180_OVER_PI * mPSInitInfo.emitterAngle);
 
                     // Each axis is uniform within plus or minus radius, plus plus or minus
